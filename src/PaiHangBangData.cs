@@ -1,0 +1,19 @@
+using UnityEngine;
+using System;
+
+public class PaiHangBangData {
+
+	public string dianPuName;
+	public int dianPuDengJi;
+	public DateTime jingShengShiJian;
+
+	/// <summary>
+	/// Holds one store's ranking entry.
+	/// </summary>
+	public PaiHangBangData(string dianPuName,int dianPuDengJi,DateTime jingShengShiJian){
+		this.dianPuName = dianPuName;
+		this.dianPuDengJi = dianPuDengJi;
+		this.jingShengShiJian = jingShengShiJian;
+	}
+
+}

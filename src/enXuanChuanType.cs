@@ -1,0 +1,22 @@
+using System.ComponentModel;
+
+/// <summary>
+/// Serializable and byte-backed, so stored values are positions: reordering or inserting kinds
+/// changes what saved data decodes to.
+/// </summary>
+[System.Serializable]
+public enum enXuanChuanType : byte
+{
+    [Description("派发传单")]
+    PaiFaChuanDan,
+    [Description("扫楼")]
+    SaoLou,
+    [Description("视频广告")]
+    ShiPinGuangGao,
+    [Description("地铁广告")]
+    DiTeGuangGao,
+    [Description("网红合作")]
+    WangHongHeZuo,
+    [Description("影视植入")]
+    YingShiZhiRu,
+}

@@ -73,12 +73,12 @@ public class ChuShi {
         chuCaiSuDu = baseChuCaiSuDu * Math.Pow(0.9f, GetChuShiXingJi());
         // 科技
         int level = 0;
-        if (GameDatas.keJis.ContainsKey(enKeJiType.出菜NhaBep)) {
-            level = GameDatas.keJis[enKeJiType.出菜NhaBep];
+        if (GameDatas.keJis.ContainsKey(enKeJiType.CaiPinChuLiJiaXiao)) {
+            level = GameDatas.keJis[enKeJiType.CaiPinChuLiJiaXiao];
         }
         if (level != 0) {
             // Tech bonus as percent efficiency. For example, +25 divides the time by 1.25.
-            chuCaiSuDu *= 100f / (100f + GameDatas.keJiDatas[level].jiHuoZengJiaXiaoLv[enKeJiType.出菜NhaBep]);
+            chuCaiSuDu *= 100f / (100f + GameDatas.keJiDatas[level].jiHuoZengJiaXiaoLv[enKeJiType.CaiPinChuLiJiaXiao]);
         }
         // 科技完成
         if (chuCaiSuDu < 0.01f) {

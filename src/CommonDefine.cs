@@ -7,7 +7,7 @@ using System.Text;
 using System.IO;
 using System.ComponentModel;
 
-public class CommonDefine {
+public static class CommonDefine {
 
     public const enChannelId channelId = enChannelId.TapTap;
 
@@ -206,7 +206,7 @@ public class CommonDefine {
 
 #region 枚举
 
-    public static string GetEnumDescription(Enum enumValue) {
+    public static string GetEnumDescription(this Enum enumValue) {
         string value = enumValue.ToString();
         FieldInfo field = enumValue.GetType().GetField(value);
         // Falls back to the enum name when the field has no Description attribute.
@@ -242,7 +242,7 @@ public class CommonDefine {
         return (int)(text.preferredHeight / oneLineHeight);
     }
 
-    public static System.DateTime InitDateTimeSFM(System.DateTime dateTime) {
+    public static System.DateTime InitDateTimeSFM(this System.DateTime dateTime) {
         // Rebuilds the date from year, month and day so that the time part is midnight. Parsing
         // depends on the current culture accepting y/M/d.
         return System.DateTime.Parse(dateTime.Year + "/" + dateTime.Month + "/" + dateTime.Day);

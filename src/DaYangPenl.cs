@@ -85,7 +85,7 @@ public class DaYangPenl : BaseErJiPanel
         }
         else
         {
-            jiXiaoKaoHeText.text = "每桌点餐时间："+ color1 + "平均" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.dianCanSuDu][0] / GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu) + "分钟、最大" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.dianCanSuDu][1]) + "分钟</color>\r\n每桌出菜时间："+ color1 + "平均" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.chuCaiSuDu][0] / GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu) + "分钟、最大" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.chuCaiSuDu][1]) + "分钟</color>\r\n每桌清洁时间："+ color1 + "平均" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.qingJieSuDu][0] / GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu) + "分钟、最大" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.qingJieSuDu][1]) + "分钟</color>";
+            jiXiaoKaoHeText.text = "每桌点餐时间："+ color1 + "平均" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.DianCan][0] / GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu) + "分钟、最大" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.DianCan][1]) + "分钟</color>\r\n每桌出菜时间："+ color1 + "平均" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.ChuCai][0] / GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu) + "分钟、最大" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.ChuCai][1]) + "分钟</color>\r\n每桌清洁时间："+ color1 + "平均" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.QingJie][0] / GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu) + "分钟、最大" + CommonDefine.NumberToString(GameDatas.jiXiaoDatas[enJiXiaoKaoHe.QingJie][1]) + "分钟</color>";
         }
         #endregion
 

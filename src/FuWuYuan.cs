@@ -35,12 +35,12 @@ public class FuWuYuan {
         double dianCanXiaoLv = baseDianCanSuDu * GetXingJiShuZhiBiLi();
         // 科技
         int level = 0;
-        if (GameDatas.keJis.ContainsKey(enKeJiType.服务点餐)) {
-            level = GameDatas.keJis[enKeJiType.服务点餐];
+        if (GameDatas.keJis.ContainsKey(enKeJiType.DianCanJiaSu)) {
+            level = GameDatas.keJis[enKeJiType.DianCanJiaSu];
         }
         if (level != 0) {
             // Tech bonus as percent efficiency. For example, +50 divides the time by 1.5.
-            dianCanXiaoLv *= 100f / (100f + GameDatas.keJiDatas[level].jiHuoZengJiaXiaoLv[enKeJiType.服务点餐]);
+            dianCanXiaoLv *= 100f / (100f + GameDatas.keJiDatas[level].jiHuoZengJiaXiaoLv[enKeJiType.DianCanJiaSu]);
         }
         // 科技完成
         if (dianCanXiaoLv < 0.1f) {
@@ -53,11 +53,11 @@ public class FuWuYuan {
         double qingJieXiaoLv = baseQingJieSuDu * GetXingJiShuZhiBiLi();
         // 科技
         int level = 0;
-        if (GameDatas.keJis.ContainsKey(enKeJiType.服务清洁)) {
-            level = GameDatas.keJis[enKeJiType.服务清洁];
+        if (GameDatas.keJis.ContainsKey(enKeJiType.QingJieJiaXiao)) {
+            level = GameDatas.keJis[enKeJiType.QingJieJiaXiao];
         }
         if (level != 0) {
-            qingJieXiaoLv *= 100f / (100f + GameDatas.keJiDatas[level].jiHuoZengJiaXiaoLv[enKeJiType.服务清洁]);
+            qingJieXiaoLv *= 100f / (100f + GameDatas.keJiDatas[level].jiHuoZengJiaXiaoLv[enKeJiType.QingJieJiaXiao]);
         }
         // 科技完成
         if (qingJieXiaoLv < 0.1f) {

@@ -129,8 +129,8 @@ public class GameDatas
 
     public static Dictionary<enAddButtonStatus, int> addButtongZhuangTaiChiXuShiJians = new Dictionary<enAddButtonStatus, int>()
     {
-        { enAddButtonStatus.WangHongHeZuoShuangBei, 2},
-        { enAddButtonStatus.YingShiZhiRuShuangBei , 5},
+        { enAddButtonStatus.AddZhuoZi, 2},
+        { enAddButtonStatus.KuoZuMianJi , 5},
     };
 
     public const int KuoZuMianJi = 50;
@@ -147,16 +147,16 @@ public class GameDatas
 
     public static Dictionary<enAdZengYi, int> AdZengYiStatusChiXuShiJians = new Dictionary<enAdZengYi, int>()
     {
-         { enAdZengYi.DianCanHuoDe, 1},
-         { enAdZengYi.BaoJiaGaiLvShangSheng , 1},
-         { enAdZengYi.RuZhuHuiYuanBaoLiu, 1},
+         { enAdZengYi.AddPaiDuiShiJianShangXian, 1},
+         { enAdZengYi.AddYongCanXiaoLv , 1},
+         { enAdZengYi.WangHongDianBangDingCaiZuoYeJiGaoDaoShangYeYouXiao, 1},
     };
 
     public static Dictionary<enAdZengYi, int> AdZengYiStatusJianGeShiJians = new Dictionary<enAdZengYi, int>()
     {
-         { enAdZengYi.DianCanHuoDe, 0},
-         { enAdZengYi.BaoJiaGaiLvShangSheng , 0},
-         { enAdZengYi.RuZhuHuiYuanBaoLiu, 0},
+         { enAdZengYi.AddPaiDuiShiJianShangXian, 0},
+         { enAdZengYi.AddYongCanXiaoLv , 0},
+         { enAdZengYi.WangHongDianBangDingCaiZuoYeJiGaoDaoShangYeYouXiao, 0},
     };
 
     public const int DaiKuanQiXian = 7;
@@ -185,7 +185,7 @@ public class GameDatas
 
     public static Dictionary<enXuanChuanType, List<string>> xuanChuanJiBieStrings = new Dictionary<enXuanChuanType, List<string>>()
     {
-        { enXuanChuanType.DiTieGuangGao, new List<string> { "月台灯箱广告",  "车厢内部海报广告",  "大型墙贴广告",  "品牌专列广告"  } },
+        { enXuanChuanType.DiTeGuangGao, new List<string> { "月台灯箱广告",  "车厢内部海报广告",  "大型墙贴广告",  "品牌专列广告"  } },
         { enXuanChuanType.WangHongHeZuo, new List<string> { "50万粉丝网红",  "200万粉丝网红",  "600万粉丝网红",  "2,000万粉丝网红"  } },
         { enXuanChuanType.YingShiZhiRu, new List<string> { "新人网剧投放",  "著名网剧投放",  "一线影视剧投放",  "超一线影视剧投放"  } },
     };
@@ -245,10 +245,10 @@ public class GameDatas
 
     public static Dictionary<enDianPuBuff, int> dianPuBuffDatas = new Dictionary<enDianPuBuff, int>()
     {
-        { enDianPuBuff.GuDingMenKou, 3},
-        { enDianPuBuff.GouHuoCunGui, 3},
-        { enDianPuBuff.ChuShiChengXinZhiChi, 1},
-        { enDianPuBuff.XueTuBaoNanJiaShi, 1},
+        { enDianPuBuff.JiangDiKeLiu, 3},
+        { enDianPuBuff.ZengJiaKeLiu, 3},
+        { enDianPuBuff.weiShangLaiBa, 1},
+        { enDianPuBuff.dianPuFanBao, 1},
     };
 
     public const string JiangLiDuiHuanMaCode = "HuoGuo1234";
@@ -273,14 +273,14 @@ public class GameDatas
 
     public static Dictionary<enSuiJiShiJianType, int> yongCanGuKeShuShiJianDatas = new Dictionary<enSuiJiShiJianType, int>()
     {
-        { enSuiJiShiJianType.TianQiXieE, 100 },
-        { enSuiJiShiJianType.RenHouLian, 200 },
-        { enSuiJiShiJianType.MoFa, 300 },
-        { enSuiJiShiJianType.TianQiLengYa, 500 },
-        { enSuiJiShiJianType.ShangChaoXiWei, 700 },
-        { enSuiJiShiJianType.DouToufu, 1000 },
-        { enSuiJiShiJianType.MianMenDianShuoCaiPinJianJie, 1500 },
-        { enSuiJiShiJianType.QiangRenGuangLin, 2000 },
+        { enSuiJiShiJianType.YongCanGuKe100, 100 },
+        { enSuiJiShiJianType.YongCanGuKe200, 200 },
+        { enSuiJiShiJianType.YongCanGuKe300, 300 },
+        { enSuiJiShiJianType.YongCanGuKe500, 500 },
+        { enSuiJiShiJianType.YongCanGuKe700, 700 },
+        { enSuiJiShiJianType.YongCanGuKe1000, 1000 },
+        { enSuiJiShiJianType.YongCanGuKe1500, 1500 },
+        { enSuiJiShiJianType.YongCanGuKe2000, 2000 },
     };
 
     public static List<string> mingXingNames = new List<string>();
@@ -675,14 +675,14 @@ public class GameDatas
             string[] values = allLines[i].Split(new char[] { ',' });
 
             keJiData.keJiDengJi = int.Parse(values[kuoHaoFeiHaoCount++]);
-            keJiData.jiHuoHuaFei.Add(enKeJiType.DianCanShiLian, double.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoHuaFei.Add(enKeJiType.JiFaKeLiu, double.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoHuaFei.Add(enKeJiType.PaiDuiGuaHao, double.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoHuaFei.Add(enKeJiType.YouHaoDianPingLun, double.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.DianCanShiLian, int.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.JiFaKeLiu, int.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.PaiDuiGuaHao, int.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.YouHaoDianPingLun, int.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.jiHuoHuaFei.Add(enKeJiType.DianCanJiaSu, double.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.jiHuoHuaFei.Add(enKeJiType.CaiPinChuLiJiaXiao, double.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.jiHuoHuaFei.Add(enKeJiType.YongCanJiaXiao, double.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.jiHuoHuaFei.Add(enKeJiType.QingJieJiaXiao, double.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.DianCanJiaSu, int.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.CaiPinChuLiJiaXiao, int.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.YongCanJiaXiao, int.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.QingJieJiaXiao, int.Parse(values[kuoHaoFeiHaoCount++]));
 
 
             keJiDatas.Add(keJiData.keJiDengJi, keJiData);

@@ -79,7 +79,7 @@ public class GameManager : MonoBehaviour
 
     void Start(){
         Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", enChannelId.TapTap.ToString());
-        AdController.adControllerInsta.InitAd(enSDKType.CSJ, enAdType.Rewarded, "YOUR_CSJ_APP_ID", "YOUR_CSJ_AD_ID","");
+        AdController.adControllerInsta.InitAd(enSDKType.ChuanShanJia, enAdType.Rewarded, "YOUR_CSJ_APP_ID", "YOUR_CSJ_AD_ID","");
         AdController.adControllerInsta.InitAd(enSDKType.Sigmob, enAdType.Rewarded, "YOUR_SIGMOB_APP_ID", "YOUR_SIGMOB_AD_ID", "YOUR_SIGMOB_APP_KEY");
         cunDangPanel.ShowPanel();
         WebManager.GetQQ();
@@ -112,7 +112,7 @@ public class GameManager : MonoBehaviour
         RefreshKeYongFlg();
         // No StartGame event recorded means first run, so a favourite must be chosen before the
         // tutorial check starts.
-        if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.StartGame)){
+        if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.ZuiAiCaiPin)){
             selectZuiAiPanel.ShowPanel();
         }
         else{

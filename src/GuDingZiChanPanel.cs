@@ -39,7 +39,7 @@ public class GuDingZiChanPanel : BaseErJiPanel
         foreach (var item in GameDatas.fangChanDatas)
         {
             // Properties in the WeiGuaPai state are left out of the list.
-            if (item.Value.fangChanZhuangTai == enFangChanZhuangTai.WeiGuaPai)
+            if (item.Value.fangChanZhuangTai == enFangChanZhuangTai.NULL)
             {
                 continue;
             }

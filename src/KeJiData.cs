@@ -1,12 +1,17 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.ComponentModel;
 
 public enum enKeJiType
 {
-	ChengZhangGuanGai=0,
-	YingYangGaiShan=1,
-	ZhufangSheBei=2,
-	FandianSheBei=3,
+	[Description("点餐效率")]
+	DianCanJiaSu=0,
+	[Description("出菜效率")]
+	CaiPinChuLiJiaXiao=1,
+	[Description("用餐效率")]
+	YongCanJiaXiao=2,
+	[Description("清洁效率")]
+	QingJieJiaXiao=3,
 }
 
 public class KeJiData {

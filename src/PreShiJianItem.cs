@@ -69,13 +69,13 @@ public class PreShiJianItem : MonoBehaviour {
 					OnShiJianOver();
 				}, false);
 			}else{
-				GameManager.gameManagerInsta.selectPanel.ShowPanel("你拒绝私了，该顾客拨打了12315进行投诉，本店声誉受到了影响。<color=#CF1D1D>\r\n\r\n<特殊事件：日客流量降低50%，持续" + GameDatas.dianPuBuffDatas[enDianPuBuff.Type0] + "天></color>", "确  定", delegate(int index2) {
+				GameManager.gameManagerInsta.selectPanel.ShowPanel("你拒绝私了，该顾客拨打了12315进行投诉，本店声誉受到了影响。<color=#CF1D1D>\r\n\r\n<特殊事件：日客流量降低50%，持续" + GameDatas.dianPuBuffDatas[enDianPuBuff.JiangDiKeLiu] + "天></color>", "确  定", delegate(int index2) {
 					// Removing any existing buff first stops Add from throwing on a duplicate key
 					// and restarts its time.
-					if(GameDatas.dianPuBuffs.ContainsKey(enDianPuBuff.Type0)){
-						GameDatas.dianPuBuffs.Remove(enDianPuBuff.Type0);
+					if(GameDatas.dianPuBuffs.ContainsKey(enDianPuBuff.JiangDiKeLiu)){
+						GameDatas.dianPuBuffs.Remove(enDianPuBuff.JiangDiKeLiu);
 					}
-					GameDatas.dianPuBuffs.Add(enDianPuBuff.Type0, GameDatas.GetCurrentDateDay().AddDays(1));
+					GameDatas.dianPuBuffs.Add(enDianPuBuff.JiangDiKeLiu, GameDatas.GetCurrentDateDay().AddDays(1));
 					GameDatas.SaveDianPuBuff();
 
 					OnShiJianOver();
@@ -168,10 +168,10 @@ public class PreShiJianItem : MonoBehaviour {
 						}
 						GameDatas.SaveSuiJiShiJianAddKeLiuLiang ();
 
-						if (GameDatas.dianPuBuffs.ContainsKey (enDianPuBuff.Type1)) {
-							GameDatas.dianPuBuffs.Remove (enDianPuBuff.Type1);
+						if (GameDatas.dianPuBuffs.ContainsKey (enDianPuBuff.ZengJiaKeLiu)) {
+							GameDatas.dianPuBuffs.Remove (enDianPuBuff.ZengJiaKeLiu);
 						}
-						GameDatas.dianPuBuffs.Add (enDianPuBuff.Type1, GameDatas.GetCurrentDateDay ().AddDays (1));
+						GameDatas.dianPuBuffs.Add (enDianPuBuff.ZengJiaKeLiu, GameDatas.GetCurrentDateDay ().AddDays (1));
 						GameDatas.SaveDianPuBuff ();
 
 						OnShiJianOver();
@@ -214,11 +214,11 @@ public class PreShiJianItem : MonoBehaviour {
 	}
 
 	private void DoMaxPaiDui(){
-		if (GameDatas.dianPuBuffs.ContainsKey (enDianPuBuff.Type3)) {
-			GameDatas.dianPuBuffs.Remove (enDianPuBuff.Type3);
+		if (GameDatas.dianPuBuffs.ContainsKey (enDianPuBuff.dianPuFanBao)) {
+			GameDatas.dianPuBuffs.Remove (enDianPuBuff.dianPuFanBao);
 		}
 		// This buff is stored with today's date and no added day.
-		GameDatas.dianPuBuffs.Add (enDianPuBuff.Type3, GameDatas.GetCurrentDateDay ());
+		GameDatas.dianPuBuffs.Add (enDianPuBuff.dianPuFanBao, GameDatas.GetCurrentDateDay ());
 		GameDatas.SaveDianPuBuff ();
 		GameManager.gameManagerInsta.mainUIPanel.RefreshPaiDuiText ();
 

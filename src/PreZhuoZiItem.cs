@@ -108,7 +108,7 @@ public class PreZhuoZiItem : MonoBehaviour
 
             //影视宣传生效时有几率获得双倍人气
             int xinChouHuoCheng = 1;
-            XuanChuanData xuanChuanData = GameDatas.xuanChuanDatas[enXuanChuanType.YingShi];
+            XuanChuanData xuanChuanData = GameDatas.xuanChuanDatas[enXuanChuanType.YingShiZhiRu];
             // Popularity doubles only while the film promotion is active and a roll at its last
             // level's chance hits.
             if (xuanChuanData.IsXuanChuanShengXiao() && CommonDefine.RandomHit(GameDatas.YingShiZhiRuShuangBeiRenQiGaiLvs[xuanChuanData.lastXuanChuanJiBie]))
@@ -353,7 +353,7 @@ public class PreZhuoZiItem : MonoBehaviour
                         GameDatas.SaveJinRiYingYeShuJu();
                         // Checks each customer-count milestone in enum order and queues any event
                         // reached today that is not already active or queued.
-                        for (enSuiJiShiJianType suiJiShiJianType = enSuiJiShiJianType.YongCanGuKe100; suiJiShiJianType <= enSuiJiShiJianType.YongCanGuKe100Wan; suiJiShiJianType++)
+                        for (enSuiJiShiJianType suiJiShiJianType = enSuiJiShiJianType.YongCanGuKe100; suiJiShiJianType <= enSuiJiShiJianType.YongCanGuKe2000; suiJiShiJianType++)
                         {
                             if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(suiJiShiJianType)
                             && !GameDatas.suiJiShiJianList.Contains(suiJiShiJianType)

@@ -157,11 +157,11 @@ public class RoleController
         }
         // Each buff applies only from its start day on. The halving is applied before the 1.2
         // boost, and each step rounds.
-        if (GameDatas.dianPuBuffs.ContainsKey(enDianPuBuff.weiGuanPuBu) && GameDatas.dianPuBuffs[enDianPuBuff.weiGuanPuBu] <= GameDatas.GetCurrentDateDay())
+        if (GameDatas.dianPuBuffs.ContainsKey(enDianPuBuff.JiangDiKeLiu) && GameDatas.dianPuBuffs[enDianPuBuff.JiangDiKeLiu] <= GameDatas.GetCurrentDateDay())
         {
             sum = (int)Math.Round(sum * 0.5f, 0);
         }
-        if (GameDatas.dianPuBuffs.ContainsKey(enDianPuBuff.youXiuFuXuanChuan) && GameDatas.dianPuBuffs[enDianPuBuff.youXiuFuXuanChuan] <= GameDatas.GetCurrentDateDay())
+        if (GameDatas.dianPuBuffs.ContainsKey(enDianPuBuff.ZengJiaKeLiu) && GameDatas.dianPuBuffs[enDianPuBuff.ZengJiaKeLiu] <= GameDatas.GetCurrentDateDay())
         {
             sum = (int)Math.Round(sum * 1.2f, 0);
         }
@@ -312,7 +312,7 @@ public class RoleController
                 var isShangZuo = false;
                 foreach (var item in GameManager.gameManagerInsta.mainUIPanel.zhuoZiItemList)
                 {
-                    if (item.zhuoZi.zhuoZiStatus == ZhuoZi.enZhuoZiStatus.Kongxian) {
+                    if (item.zhuoZi.zhuoZiStatus == enZhuoZiStatus.Null) {
                         item.DoGuKeRuZuo();
                         isShangZuo = true;
                         break;
@@ -455,7 +455,7 @@ public class RoleController
         GameDatas.dianPuYingYeJiLuData.liBaoZiJinShouRu += 30000;
         GameDatas.SaveDianPuYingYeJiLu();
         DoZiJinBianHua(30000);
-        GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.WeiXinHongBao, 2);
+        GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.WeiXinZiJin, 2);
         GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
         GameManager.gameManagerInsta.mainUIPanel.RefreshWeiXinZiJinButton();
         // Before opening, the day's arrival plan is rebuilt so that the new traffic bonus takes
@@ -676,15 +676,15 @@ public class RoleController
             {
                 // This starts the supply event at most once per game day, and not while one is
                 // already pending.
-                if (GameDatas.shiCaiKuCuns[GameDatas.caiPinDatas[item].shiCaiId].ShiYongShiCai(GameDatas.caiPinDatas[item].needShuLiang) && !GameDatas.suiJiShiJianList.Contains(enSuiJiShiJianType.CuiDaiHeTongDiaoKuaiYan))
+                if (GameDatas.shiCaiKuCuns[GameDatas.caiPinDatas[item].shiCaiId].ShiYongShiCai(GameDatas.caiPinDatas[item].needShuLiang) && !GameDatas.suiJiShiJianList.Contains(enSuiJiShiJianType.GuoQiShiCai))
                 {
-                    if(!GameDatas.lastSuiJiShiJianDateTimes.ContainsKey(enSuiJiShiJianType.CuiDaiHeTongDiaoKuaiYan) || GameDatas.lastSuiJiShiJianDateTimes[enSuiJiShiJianType.CuiDaiHeTongDiaoKuaiYan] != GameDatas.GetCurrentDateDay())
+                    if(!GameDatas.lastSuiJiShiJianDateTimes.ContainsKey(enSuiJiShiJianType.GuoQiShiCai) || GameDatas.lastSuiJiShiJianDateTimes[enSuiJiShiJianType.GuoQiShiCai] != GameDatas.GetCurrentDateDay())
                     {
-                        GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.CuiDaiHeTongDiaoKuaiYan);
+                        GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.GuoQiShiCai);
                         GameDatas.SaveSuiJiShiJian();
                         GameManager.gameManagerInsta.mainUIPanel.RefreshSuiJiShiJian();
-                        GameDatas.lastSuiJiShiJianDateTimes.Remove(enSuiJiShiJianType.CuiDaiHeTongDiaoKuaiYan);
-                        GameDatas.lastSuiJiShiJianDateTimes.Add(enSuiJiShiJianType.CuiDaiHeTongDiaoKuaiYan, GameDatas.GetCurrentDateDay());
+                        GameDatas.lastSuiJiShiJianDateTimes.Remove(enSuiJiShiJianType.GuoQiShiCai);
+                        GameDatas.lastSuiJiShiJianDateTimes.Add(enSuiJiShiJianType.GuoQiShiCai, GameDatas.GetCurrentDateDay());
                         GameDatas.SaveLastSuiJiShiJianDateTime();
                     }
                 }
@@ -770,7 +770,7 @@ public class RoleController
         }
         GameDatas.SaveChuShiDatas();
         var zengJiaScale = 1;
-        var xuanChuanData = GameDatas.xuanChuanDatas[enXuanChuanType.WangHong];
+        var xuanChuanData = GameDatas.xuanChuanDatas[enXuanChuanType.WangHongHeZuo];
         // While the influencer ad is active, there is a chance for its tier that chef experience
         // doubles for the whole order.
         if (xuanChuanData.IsXuanChuanShengXiao())
@@ -814,14 +814,14 @@ public class RoleController
     {
         double kjProp = GameDatas.dianPuDengJiDatas[GameDatas.dianPuDengJi].jiChuYongCanXiaoLv;
         int dengJi = 0;
-        if (GameDatas.keJis.ContainsKey(enKeJiType.kuaiShouYongCan))
+        if (GameDatas.keJis.ContainsKey(enKeJiType.YongCanJiaXiao))
         {
-            dengJi = GameDatas.keJis[enKeJiType.kuaiShouYongCan];
+            dengJi = GameDatas.keJis[enKeJiType.YongCanJiaXiao];
         }
         // Tech level 0 means the tech has not been researched, and level 0 has no entry to read.
         if (dengJi != 0)
         {
-            kjProp += GameDatas.keJiDatas[dengJi].jiHuoZengJiaXiaoLv[enKeJiType.kuaiShouYongCan];
+            kjProp += GameDatas.keJiDatas[dengJi].jiHuoZengJiaXiaoLv[enKeJiType.YongCanJiaXiao];
         }
         foreach (var item in GameDatas.caiPinDatas)
         {
@@ -935,7 +935,7 @@ public class RoleController
         }
         foreach (var item in GameManager.gameManagerInsta.mainUIPanel.zhuoZiItemList)
         {
-            if (item.zhuoZi.zhuoZiStatus != ZhuoZi.enZhuoZiStatus.Kongxian)
+            if (item.zhuoZi.zhuoZiStatus != enZhuoZiStatus.Null)
             {
                 return 1;
             }
@@ -949,7 +949,7 @@ public class RoleController
         GameDatas.huoGuoDianStatus = enHuoGuoDianStatus.DaiZhiFuFeiYong;
         GameDatas.SaveHuoGuoDianStatus();
         GameManager.gameManagerInsta.mainUIPanel.RefreshGameTimeText();
-        GameManager.gameManagerInsta.daYangPanel.ShowPanel(daYang:true);
+        GameManager.gameManagerInsta.daYangPanel.ShowPanel(isDaYang:true);
         return 0;
     }
 
@@ -1057,7 +1057,7 @@ public class RoleController
         int mianJi = 0;
         foreach (var item in GameDatas.fangChanDatas)
         {
-            if (item.Value.fangChanZhuangTai != enFangChanZhuangTai.BuKeTong)
+            if (item.Value.fangChanZhuangTai != enFangChanZhuangTai.NULL)
             {
                 mianJi += 50;
             }
@@ -1252,9 +1252,9 @@ public class RoleController
             GameManager.gameManagerInsta.ShowPromptText("菜品改良成功，售价提升", false);
 
             // A success below 10% chance grants a one-time permanent +5 traffic.
-            if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.YunQiHao) && gaiJinChengGongLv < 0.1)
+            if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.DiGaiLvGaiLiangChengGong) && gaiJinChengGongLv < 0.1)
             {
-                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.YunQiHao, 5);
+                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.DiGaiLvGaiLiangChengGong, 5);
                 GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
                 if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe)
                 {
@@ -1276,9 +1276,9 @@ public class RoleController
             GameManager.gameManagerInsta.ShowPromptText("菜品改良失败，改良成功率提升", true);
             // A failure above 90% chance, or 5 failures in a row, each grant their own one-time +5
             // traffic. Only one of the two can trigger per failure.
-            if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.ShiBaiZhuanGao) && gaiJinChengGongLv > 0.9)
+            if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.GaoGaiLvGaiLiangShiBai) && gaiJinChengGongLv > 0.9)
             {
-                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.ShiBaiZhuanGao, 5);
+                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.GaoGaiLvGaiLiangShiBai, 5);
                 GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
                 if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe)
                 {
@@ -1286,9 +1286,9 @@ public class RoleController
                 }
                 GameManager.gameManagerInsta.selectPanel.ShowPanel("同学，你这运气也太霉了点吧，这么高的概率都失败了…\r\n\r\n特殊事件：程序员觉得你肯定在暗暗骂他，因此补偿你永久+" + 5 + "基础客流量/日，希望你不要骂程序员了，概率是个玄学…", "确  定");
             }
-            else if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.LianXuGaiJinShiBai) && caiPin.lianXuGaiJinShiBaiCiShu >= 5)
+            else if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.LianXuGaiLiangShiBai) && caiPin.lianXuGaiJinShiBaiCiShu >= 5)
             {
-                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.LianXuGaiJinShiBai, 5);
+                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.LianXuGaiLiangShiBai, 5);
                 GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
                 if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe)
                 {
@@ -1769,8 +1769,8 @@ public class RoleController
         {
             if (GameDatas.dianPuBuffs[enDianPuBuff.weiShangLaiBa] == GameDatas.GetCurrentDateDay())
             {
-                GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.JuJu);
-                GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.ZaoYuBian);
+                GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.MingRenGuangLin);
+                GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.MaxPaiDui);
                 GameDatas.SaveSuiJiShiJian();
                 GameManager.gameManagerInsta.mainUIPanel.RefreshSuiJiShiJian();
             }
@@ -1858,7 +1858,7 @@ public class RoleController
         {
             if (GameDatas.GetCurrentDateDay().DayOfWeek == DayOfWeek.Wednesday)
             {
-                GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.OperationKongZhi);
+                GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.KaiFaZheZiJin);
                 GameDatas.SaveSuiJiShiJian();
                 GameManager.gameManagerInsta.mainUIPanel.RefreshSuiJiShiJian();
             }

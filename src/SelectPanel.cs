@@ -55,7 +55,7 @@ public class SelectPanel : MonoBehaviour
         this.doClick = doClick;
         ChangeBoxHeight();
     }
-    public void ShowPanel(string promptString, string buttonString, DelDoClick doClick, bool isClickBkClose = true)
+    public void ShowPanel(string promptString, string buttonString = "确  定", DelDoClick doClick = null, bool isClickBkClose = true)
     {
         this.isClickBkClose = isClickBkClose;
         gameObject.SetActive(true);

@@ -141,7 +141,7 @@ public class SelectZuiAiPanel : MonoBehaviour
 
         // Dictionary.Add throws if ZuiAiCai already has an entry, so this reward can be stored
         // only once.
-        GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.ZuiAiCai, addKeLiuLiang);
+        GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.ZuiAiCaiPin, addKeLiuLiang);
         GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
 
         gameObject.SetActive(false);

@@ -202,7 +202,7 @@ public class XuanChuanPanel : BaseErJiPanel
         string str = string.Empty;
         // While the shop is open the campaign starts today and customers are regenerated;
         // otherwise it starts tomorrow.
-        if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.YingYeZhong)
+        if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.YingYe)
         {
             xc.lastXuanChuanDateTime = GameDatas.GetCurrentDateDay();
             RoleController.InitNewDayGuKe();

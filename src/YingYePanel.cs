@@ -120,11 +120,11 @@ public class YingYePanel : BaseErJiPanel
         keLiuLiangFenXiTextList[flagIndex++].text = "菜品增益" + shuZhiColorString + " +" + caiPinZengYiValue + "</color>";
 
         keLiuLiangFenXiTextList[flagIndex++].text = "派发传单" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.PaiFaChuanDan].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.PaiFaChuanDan].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "扫楼宣传" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.SaoLouXuanChuan].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.SaoLouXuanChuan].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "视频广告" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.SpiderMan].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.SpiderMan].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "地铁广告" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.DiTieGuangGao].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.DiTieGuangGao].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[flagIndex++].text = "扫楼宣传" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.SaoLou].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.SaoLou].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[flagIndex++].text = "视频广告" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.ShiPinGuangGao].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.ShiPinGuangGao].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[flagIndex++].text = "地铁广告" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.DiTeGuangGao].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.DiTeGuangGao].lastXuanChuanJiBie, true) + "</color>";
         keLiuLiangFenXiTextList[flagIndex++].text = "网红合作" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.WangHongHeZuo].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.WangHongHeZuo].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "影视植入" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.WangYiXianYu].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.WangYiXianYu].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[flagIndex++].text = "影视植入" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.YingShiZhiRu].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.YingShiZhiRu].lastXuanChuanJiBie, true) + "</color>";
 
         keLiuLiangFenXiTextList[flagIndex++].text = "假日增益" + shuZhiColorString + " +" + jiaRiGuKeLiuLiang + "</color>";
 
@@ -133,7 +133,7 @@ public class YingYePanel : BaseErJiPanel
         {
             daYangGo.SetActive(true);
         }
-        else if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.None)
+        else if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe)
         {
             kaiShiYingYeGo.SetActive(true);
         }

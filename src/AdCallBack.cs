@@ -1,0 +1,2 @@
+//广告回调
+public delegate void AdCallBack();

@@ -1,0 +1,256 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Main screen behind every popup: the top bar figures, the tables, the pending event buttons and
+/// the attention and lock marks of the main buttons.
+/// </summary>
+public class MainUIPanel : MonoBehaviour
+{
+    public Transform topTransfrom;
+
+    public Text ziJinText;
+    public Text renQiText;
+    public Text dengJiText;
+    public Text gameTimeText;
+    public Text paiDuiText;
+    public Text shangZuoLvText;
+    public Text mianJiText;
+    public Text paiDuiDuiHuaKuangText;
+    public Text adZengYiText;
+    public Text addButtonText;
+
+    public Transform zhuoZiRoot;
+    public GameObject preZhuoZiItemGo;
+    public Transform shiJianRoot;
+    public GameObject preShiJianItemGo;
+
+    public GameObject guanLiKeYongFlgGo;
+    public GameObject xuanChuanKeYongFlg;
+    public GameObject caiPinFlgGo;
+    public GameObject yingYeKeYongFlg;
+    public GameObject jiangLiaoKeYongFlg;
+    public GameObject shuaiMaiButtonGo;
+    public GameObject weiXinZiJinButtonGo;
+    public GameObject jiaSuFlgGo;
+    public GameObject guoDiSuoFlg;
+    public GameObject keJiSuoFlg;
+    public GameObject yinPinSuoFlg;
+    public GameObject jiangLiaoSuoFlg;
+    public GameObject shuaiMaiSuoFlg;
+
+    [HideInInspector]
+    public List<PreZhuoZiItem> zhuoZiItemList = new List<PreZhuoZiItem>();
+    List<PreShiJianItem> shiJianItemList = new List<PreShiJianItem>();
+    Coroutine duiHuaKuangCoroutine;
+
+    public void ShowPanel()
+    {
+        gameObject.SetActive(true);
+        // Another save may have been open before, so its tables go first.
+        DoRemoveZhuoZi(0);
+        List<int> zhuoZiIds = new List<int>(GameDatas.zhuoZis.Keys);
+        zhuoZiIds.Sort();
+        foreach (int zhuoZiId in zhuoZiIds)
+        {
+            AddZhuoZi(GameDatas.zhuoZis[zhuoZiId]);
+        }
+        RefreshZiJin();
+        RefreshRenQi();
+        RefreshDianPuDengJi();
+        RefreshGameTimeText();
+        RefreshPaiDuiText();
+        RefreshShangZuoLv();
+        RefreshMianJi();
+        RefreshShuaiMaiButton();
+        RefreshWeiXinZiJinButton();
+        RefreshJiangLiaoKeYongFlg();
+        RefreshSuoFlg();
+        RefreshJiaSu();
+        RefreshAdZengYiText();
+        RefreshAddButton();
+        RefreshSuiJiShiJian();
+    }
+
+    public void AddZhuoZi(ZhuoZi zhuoZi)
+    {
+        PreZhuoZiItem zhuoZiItem = Instantiate(preZhuoZiItemGo, zhuoZiRoot).GetComponent<PreZhuoZiItem>();
+        zhuoZiItemList.Add(zhuoZiItem);
+        zhuoZiItem.SetZhuoZi(zhuoZi);
+    }
+
+    /// <summary>
+    /// Removes the items of every table whose id is firstId or more.
+    /// </summary>
+    public void DoRemoveZhuoZi(int firstId)
+    {
+        for (int i = zhuoZiItemList.Count - 1; i >= 0; i--)
+        {
+            if (zhuoZiItemList[i].zhuoZi.zhuoZiId >= firstId)
+            {
+                Destroy(zhuoZiItemList[i].gameObject);
+                zhuoZiItemList.RemoveAt(i);
+            }
+        }
+        RefreshShangZuoLv();
+    }
+
+    public void RefreshZiJin()
+    {
+        ziJinText.text = CommonDefine.NumberToString(GameDatas.roleJiaMiData.ziJin);
+    }
+
+    public void RefreshRenQi()
+    {
+        renQiText.text = CommonDefine.NumberToString((long)GameDatas.roleJiaMiData.renQi);
+    }
+
+    public void RefreshDianPuDengJi()
+    {
+        dengJiText.text = "Lv" + GameDatas.dianPuDengJi + " " + GameDatas.dianPuDengJiDatas[GameDatas.dianPuDengJi].dengJiString;
+    }
+
+    public void RefreshGameTimeText()
+    {
+        System.DateTime dateTime = GameDatas.GetCurrentDateTime();
+        gameTimeText.text = RoleController.GetGameDateTimeString(dateTime) + " " + GameDatas.weekStrings[dateTime.DayOfWeek] + " "
+            + CommonDefine.IntToString(dateTime.Hour, 2) + ":" + CommonDefine.IntToString(dateTime.Minute, 2) + " " + GameDatas.huoGuoDianStatus.GetEnumDescription();
+    }
+
+    public void RefreshPaiDuiText()
+    {
+        paiDuiText.text = "排队：" + GameDatas.paiDuiList.Count + "/" + RoleController.GetPaiDuiRenShuShangXian() + "人 最长" + RoleController.GetPaiDuiShiJianShangXian() + "分钟";
+    }
+
+    public void RefreshShangZuoLv()
+    {
+        int shangZuoShuLiang = 0;
+        foreach (var item in GameDatas.zhuoZis)
+        {
+            if (item.Value.zhuoZiStatus != enZhuoZiStatus.Null)
+            {
+                shangZuoShuLiang++;
+            }
+        }
+        shangZuoLvText.text = "上座：" + shangZuoShuLiang + "/" + GameDatas.zhuoZis.Count;
+    }
+
+    public void RefreshMianJi()
+    {
+        int mianJi = RoleController.GetDianPuMianJi();
+        mianJiText.text = "面积：" + mianJi + "㎡ 可容纳" + mianJi / GameDatas.ZhuoZiMianJi + "桌";
+    }
+
+    public void ShowPaiDuiDuiHuaKuang(string duiHua)
+    {
+        if (duiHuaKuangCoroutine != null)
+        {
+            StopCoroutine(duiHuaKuangCoroutine);
+        }
+        duiHuaKuangCoroutine = StartCoroutine(ShowPaiDuiDuiHuaKuangIe(duiHua));
+    }
+
+    IEnumerator ShowPaiDuiDuiHuaKuangIe(string duiHua)
+    {
+        paiDuiDuiHuaKuangText.text = duiHua;
+        paiDuiDuiHuaKuangText.gameObject.SetActive(true);
+        yield return new WaitForSeconds(2);
+        paiDuiDuiHuaKuangText.gameObject.SetActive(false);
+        duiHuaKuangCoroutine = null;
+    }
+
+    public void RefreshShuaiMaiButton()
+    {
+        shuaiMaiButtonGo.SetActive(GameDatas.shuaiMaiDatas.Count > 0);
+    }
+
+    public void RefreshWeiXinZiJinButton()
+    {
+        weiXinZiJinButtonGo.SetActive(!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.WeiXinZiJin));
+    }
+
+    public void RefreshJiangLiaoKeYongFlg()
+    {
+        bool isKeLingQu = false;
+        foreach (var item in GameDatas.jiangLiaoDatas)
+        {
+            isKeLingQu |= item.Value.isLingQuZhuangTai;
+        }
+        jiangLiaoKeYongFlg.SetActive(isKeLingQu);
+    }
+
+    public void RefreshSuoFlg()
+    {
+        guoDiSuoFlg.SetActive(GameDatas.dianPuDengJi < GameDatas.KaiFangGuoDiDianPuDengJi);
+        keJiSuoFlg.SetActive(GameDatas.dianPuDengJi < GameDatas.KaiFangKeJiDianPuDengJi);
+        yinPinSuoFlg.SetActive(GameDatas.dianPuDengJi < GameDatas.YinPinDianPuDengJi);
+        jiangLiaoSuoFlg.SetActive(GameDatas.dianPuDengJi < GameDatas.JiangLiaoDianPuDengJi);
+        shuaiMaiSuoFlg.SetActive(GameDatas.dianPuDengJi < GameDatas.ShuaiMaiDianPuDengJi);
+    }
+
+    public void RefreshJiaSu()
+    {
+        jiaSuFlgGo.SetActive(GameDatas.isJiaSu);
+    }
+
+    public void RefreshAdZengYiText()
+    {
+        StringBuilder zengYi = new StringBuilder();
+        foreach (var item in GameDatas.adZengYis)
+        {
+            zengYi.Append(item.Key.GetEnumDescription()).Append(CommonDefine.LineString);
+        }
+        adZengYiText.text = zengYi.ToString();
+    }
+
+    public void RefreshAddButton()
+    {
+        if (GameDatas.addButtonStatus == enAddButtonStatus.NULL)
+        {
+            addButtonText.text = "扩建";
+            return;
+        }
+        int shengYuTianShu = GameDatas.addButtongZhuangTaiChiXuShiJians[GameDatas.addButtonStatus] - (GameDatas.GetCurrentDateDay() - GameDatas.addButtonStatusStartShiJian).Days;
+        addButtonText.text = (GameDatas.addButtonStatus == enAddButtonStatus.AddZhuoZi ? "添加桌子中" : "装修中") + "，剩余" + shengYuTianShu + "天";
+    }
+
+    /// <summary>
+    /// One button per pending random event.
+    /// </summary>
+    public void RefreshSuiJiShiJian()
+    {
+        RemoveShiJianItems();
+        foreach (enSuiJiShiJianType shiJianType in GameDatas.suiJiShiJianList)
+        {
+            PreShiJianItem shiJianItem = Instantiate(preShiJianItemGo, shiJianRoot).GetComponent<PreShiJianItem>();
+            shiJianItem.shiJianType = shiJianType;
+            shiJianItemList.Add(shiJianItem);
+        }
+    }
+
+    void RemoveShiJianItems()
+    {
+        foreach (PreShiJianItem item in shiJianItemList)
+        {
+            Destroy(item.gameObject);
+        }
+        shiJianItemList.Clear();
+    }
+
+    /// <summary>
+    /// Leaves the open save and goes back to the save-slot screen.
+    /// </summary>
+    public void DoTuiChuCunDang()
+    {
+        RoleController.StopGameTimeManager();
+        RoleController.StopZhuoZiStatusTimer();
+        DoRemoveZhuoZi(0);
+        RemoveShiJianItems();
+        gameObject.SetActive(false);
+        GameManager.gameManagerInsta.selectPanel.gameObject.SetActive(false);
+        GameManager.gameManagerInsta.cunDangPanel.ShowPanel();
+    }
+}

@@ -1,0 +1,7 @@
+//广告类型
+public enum enAdType : byte
+{
+    Banner,
+    Interstitial,
+    Rewarded,
+}

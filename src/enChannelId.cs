@@ -1,0 +1,5 @@
+//渠道
+public enum enChannelId : byte
+{
+    TapTap,
+}

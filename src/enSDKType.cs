@@ -1,0 +1,6 @@
+//广告SDK
+public enum enSDKType : byte
+{
+    ChuanShanJia,
+    Sigmob,
+}

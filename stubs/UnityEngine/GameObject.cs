@@ -62,7 +62,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        internal Component AddComponent(Type componentType)
+        public Component AddComponent(Type componentType)
         {
             if (typeof(Transform).IsAssignableFrom(componentType)) return rectTransform;
             var c = (Component)Activator.CreateInstance(componentType, true);

@@ -10,10 +10,10 @@ using Xunit;
 /// </summary>
 static class TestGame
 {
-    public static void Reset()
+    public static string Reset(string folder = null)
     {
         FrameDriver.Reset();
-        string folder = Path.Combine(Path.GetTempPath(), "huoguo-test-" + System.Guid.NewGuid().ToString("N"));
+        folder = folder ?? Path.Combine(Path.GetTempPath(), "huoguo-test-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         PlayerPrefs.DataFolder = folder;
         GameDatas.caiPinDatas.Clear();
@@ -30,5 +30,38 @@ static class TestGame
         GameDatas.jieJiaRiDataList.Clear();
         GameDatas.mingXingNames.Clear();
         GameDatas.pingBiCiList.Clear();
+        return folder;
+    }
+
+    /// <summary>
+    /// Starts the game as the host does, on the saves in folder (a new folder when null).
+    /// </summary>
+    public static string Start(string folder = null)
+    {
+        folder = Reset(folder);
+        SceneBuilder.Build();
+        Program.Frame();
+        return folder;
+    }
+
+    /// <summary>
+    /// Runs host commands, one per line; returns what they printed.
+    /// </summary>
+    public static string Run(string commands)
+    {
+        string output = "";
+        foreach (string line in commands.Split('\n'))
+        {
+            if (line.Trim().Length > 0)
+            {
+                output += Program.Run(line);
+            }
+        }
+        return output;
+    }
+
+    public static string NewSave(string name)
+    {
+        return Run("call CunDangPanel.OnNewCunDangButtonClick\nset CunDangPanel.cunDangNameInputField " + name + "\ncall CunDangPanel.OnKaiShiYouXiClick");
     }
 }

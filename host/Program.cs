@@ -65,8 +65,13 @@ public static class Program
                 }
                 break;
             case "click":
-                object owner = Member(parts[1], out FieldInfo button);
-                ((Button)button.GetValue(owner)).onClick.Invoke();
+                object owner = Member(parts[1], out FieldInfo field2);
+                Button button = (Button)field2.GetValue(owner);
+                if (!button.gameObject.activeInHierarchy)
+                {
+                    throw new ArgumentException(parts[1] + " is not on the screen");
+                }
+                button.onClick.Invoke();
                 break;
             case "wait":
                 for (float waited = 0; waited < float.Parse(parts[1]) - 0.001f; waited += FrameStep)

@@ -36,6 +36,7 @@ public static class SceneBuilder
         singletons = new Dictionary<Type, Component>();
         canvas = new GameObject("Canvas").transform;
         GameManager gameManager = (GameManager)Singleton(typeof(GameManager));
+        AddTutorialButtons(gameManager);
         FrameDriver.EndSceneBuild();
         return gameManager;
     }
@@ -132,8 +133,67 @@ public static class SceneBuilder
         if (component.GetType().Assembly == typeof(GameManager).Assembly)
         {
             Fill(component);
+            // A tutorial pointer shows only at its step.
+            go.SetActive(!(component is PreZhiDaoItem));
         }
         return component;
+    }
+
+    /// <summary>
+    /// The buttons the tutorial steps point at, in enZhiDao order, each calling the handler a
+    /// player's tap would. The main screen's buttons that only open a panel call its ShowPanel.
+    /// </summary>
+    static void AddTutorialButtons(GameManager gm)
+    {
+        MainUIPanel main = gm.mainUIPanel;
+        GameObject[] stepButtons = {
+            Button(main.transform, "guanLiButton", gm.guanLiPanel.ShowPanel),
+            Button(gm.guanLiPanel.transform, "chuShiButton", gm.guanLiPanel.OnChuShiGuanLiButtonClick),
+            Button(gm.chuShiPanel.zhaoPinButton, null, gm.chuShiPanel.OnZhaoPinButtonClick),
+            SelectButton(gm, 1),
+            Button(gm.chuShiPanel.transform, "closeButton", gm.chuShiPanel.OnCloseButtonClick),
+            Button(gm.guanLiPanel.transform, "fuWuYuanButton", gm.guanLiPanel.OnFuWuYuanGuanLiButtonClick),
+            Button(gm.fuWuYuanPanel.zhaoPinButton, null, gm.fuWuYuanPanel.OnZhaoPinButtonClick),
+            SelectButton(gm, 1),
+            Button(main.transform, "xuanChuanButton", gm.xuanChuanPanel.ShowPanel),
+            Button(gm.xuanChuanPanel.transform, "paiFaChuanDanButton", () => gm.xuanChuanPanel.OnXuanChuanFangShiClick((int)enXuanChuanType.PaiFaChuanDan)),
+            SelectButton(gm, 1),
+            Button(main.transform, "caiGouButton", gm.caiGouJiHuaPanel.ShowPanel),
+            Button(gm.caiGouJiHuaPanel.transform, "zhiNengCaiGouButton", gm.caiGouJiHuaPanel.OnZhiNengCaiGouButtonClick),
+            Button(gm.caiGouJiHuaPanel.transform, "liJiZhiXingButton", gm.caiGouJiHuaPanel.OnLiJiZhiXingButtonClick),
+            Button(main.transform, "yingYeButton", gm.yingYePanel.ShowPanel),
+            Button(gm.yingYePanel.kaiShiYingYeGo.transform, "kaiShiYingYeButton", () => gm.yingYePanel.OnYingYeShiJianClick(11)),
+            Button(main.transform, "dengJiButton", main.OnDengJiClick),
+            SelectButton(gm, 0),
+            null,
+            Button(gm.yingYePanel.daYangGo.transform, "daYangButton", gm.yingYePanel.OnDaYangClick),
+            Button(gm.daYangPanel.zhiFuButton.transform, null, gm.daYangPanel.OnZhiFuButtonClick),
+        };
+        stepButtons[(int)enZhiDao.DianJiYingYe2] = stepButtons[(int)enZhiDao.DianJiYingYe];
+        for (int i = 0; i < stepButtons.Length; i++)
+        {
+            gm.zhiDaoPanel.zhiDaoItemList[i].clickButtonGo = stepButtons[i];
+        }
+    }
+
+    static GameObject SelectButton(GameManager gm, int index)
+    {
+        Transform buttonTransform = gm.selectPanel.buttonTextList[index].transform.parent;
+        if (buttonTransform.GetComponent<Button>() == null)
+        {
+            Button(buttonTransform, null, () => gm.selectPanel.OnSelectButtonClick(index));
+        }
+        return buttonTransform.gameObject;
+    }
+
+    /// <summary>
+    /// A button on a new child called name, or on parent itself when name is null.
+    /// </summary>
+    static GameObject Button(Transform parent, string name, UnityEngine.Events.UnityAction onClick)
+    {
+        Transform buttonTransform = name == null ? parent : Child(parent, name);
+        buttonTransform.gameObject.AddComponent<Button>().onClick.AddListener(onClick);
+        return buttonTransform.gameObject;
     }
 
     static Transform Child(Transform parent, string name)
@@ -148,7 +208,7 @@ public static class SceneBuilder
         GameObject prefab = FrameDriver.CreatePrefab(name);
         if (!prefabTypes.TryGetValue(name, out Type type))
         {
-            string typeName = "Pre" + name.Substring(3).Replace("Go", "");
+            string typeName = "Pre" + (name.EndsWith("Go") ? name.Substring(3, name.Length - 5) : name.Substring(3));
             type = typeof(GameManager).Assembly.GetType(typeName.EndsWith("Item") ? typeName : typeName + "Item");
         }
         if (type != null)

@@ -231,6 +231,35 @@ public class MainUIPanel : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The next level's conditions, each marked met or not.
+    /// </summary>
+    public void OnDengJiClick()
+    {
+        GameManager.gameManagerInsta.soundManager.PlayButtonSound();
+        Dictionary<int, bool> tiaoJians = RoleController.CheckShengJiTiaoJians();
+        if (tiaoJians == null)
+        {
+            GameManager.gameManagerInsta.selectPanel.ShowPanel("店铺已达到最高等级");
+            return;
+        }
+        DianPuDengJiData next = GameDatas.dianPuDengJiDatas[GameDatas.dianPuDengJi + 1];
+        string[] tiaoJianStrings = {
+            "解锁菜品" + next.needJieSuoCaiPinShuLiang + "道",
+            next.maxCaiPinDengJiShuLiang + "道菜品达到" + next.needMaxCaiPinDengJi + "星",
+            "店铺桌子" + next.dianPuZhuoZiShuLiang + "张",
+            "连锁加盟店" + next.lianSuoDianShuLiang + "家",
+            next.manJiGuoDiShuLiang + "种锅底满级",
+            "日均纯利润" + CommonDefine.NumberToString(next.riJunLiRun) + "元",
+        };
+        StringBuilder str = new StringBuilder("晋升【Lv" + next.dengJi + next.dengJiString + "】的条件：");
+        foreach (var item in tiaoJians)
+        {
+            str.Append(CommonDefine.LineString).Append(tiaoJianStrings[item.Key]).Append(item.Value ? "（已达成）" : "（未达成）");
+        }
+        GameManager.gameManagerInsta.selectPanel.ShowPanel(str.ToString());
+    }
+
     void RemoveShiJianItems()
     {
         foreach (PreShiJianItem item in shiJianItemList)

@@ -1849,6 +1849,8 @@ public class RoleController
         DoDianPuBuffCheck();
         //检查酱料
         DoJiangLiaoCheck();
+        //检查过期食材
+        DoCheckGuoQiShiCai();
         //检查店铺升级
         DoDianPuShengJi();
         //检查加速

@@ -64,4 +64,38 @@ static class TestGame
     {
         return Run("call CunDangPanel.OnNewCunDangButtonClick\nset CunDangPanel.cunDangNameInputField " + name + "\ncall CunDangPanel.OnKaiShiYouXiClick");
     }
+
+    /// <summary>
+    /// A new save past the favourite-dish quiz.
+    /// </summary>
+    public static string OpenShop()
+    {
+        string folder = Start();
+        NewSave("老王火锅");
+        for (int i = 0; i < 10; i++)
+        {
+            Run("call PreZuiAiCaiPinItem#" + i + ".OnZuiAiClick");
+        }
+        Run("call SelectZuiAiPanel.OnCommitButtonClick\ncall SelectPanel.OnSelectButtonClick 0");
+        return folder;
+    }
+
+    public static string Hire(string panel, int count)
+    {
+        string output = "";
+        for (int i = 0; i < count; i++)
+        {
+            output += Run("call " + panel + ".ShowPanel\ncall " + panel + ".OnZhaoPinButtonClick\ncall SelectPanel.OnSelectButtonClick 1");
+        }
+        return output;
+    }
+
+    /// <summary>
+    /// Two chefs, two waiters, today's stock, and the shop opened at 11:00.
+    /// </summary>
+    public static string StaffBuyAndOpen()
+    {
+        return Hire("ChuShiPanel", 2) + Hire("FuWuYuanPanel", 2)
+            + Run("call CaiGouJiHuaPanel.ShowPanel\ncall CaiGouJiHuaPanel.OnZhiNengCaiGouButtonClick\ncall CaiGouJiHuaPanel.OnLiJiZhiXingButtonClick\ncall YingYePanel.OnYingYeShiJianClick 11");
+    }
 }

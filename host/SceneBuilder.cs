@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -58,7 +59,8 @@ public static class SceneBuilder
 
     static void Fill(Component owner)
     {
-        foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        // GameObjects first, so "timerText" can go inside "timerGo" as in the scene.
+        foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).OrderBy(f => f.FieldType != typeof(GameObject)))
         {
             if (field.IsDefined(typeof(HideInInspector)) || field.FieldType.IsValueType || field.FieldType == typeof(string))
             {
@@ -108,6 +110,14 @@ public static class SceneBuilder
         }
         GameObject go = new GameObject(name);
         Transform parent = owner.transform;
+        foreach (FieldInfo container in owner.GetType().GetFields().Where(f => f.FieldType == typeof(GameObject) && f.Name.EndsWith("Go")))
+        {
+            GameObject containerGo = (GameObject)container.GetValue(owner);
+            if (containerGo != null && name != container.Name && name.StartsWith(container.Name.Substring(0, container.Name.Length - 2)))
+            {
+                parent = containerGo.transform;
+            }
+        }
         // A UI element sits in two holders of its own, for the code that moves or hides
         // x.transform.parent or x.transform.parent.parent.
         if (type != typeof(GameObject) && type != typeof(Transform))

@@ -218,6 +218,113 @@ public class MainUIPanel : MonoBehaviour
     }
 
     /// <summary>
+    /// While idle, offers one more table (the rented area has room) or the next shop's fit-out;
+    /// while building, offers the once-a-day ad that finishes the build now.
+    /// </summary>
+    public void OnAddButtonClick()
+    {
+        GameManager.gameManagerInsta.soundManager.PlayButtonSound();
+        if (GameDatas.addButtonStatus != enAddButtonStatus.NULL)
+        {
+            if (GameDatas.lastKuoJianGuangGaoShiJian == GameDatas.GetCurrentDateDay())
+            {
+                GameManager.gameManagerInsta.ShowPromptText("今天已经使用过广告加速了，明天再来吧");
+                return;
+            }
+            GameManager.gameManagerInsta.selectPanel.ShowPanel("完整观看一段赞助商广告可立即完成扩建，每天限一次，是否观看？", "取  消", "观  看", index =>
+            {
+                if (index == 0)
+                {
+                    return;
+                }
+                AdController.adControllerInsta.ShowRewardBasedVideoAd(() =>
+                {
+                    GameDatas.SaveLastKuoJianGuangGaoShiJian();
+                    RoleController.DoAddButtonStatusOver();
+                    GameManager.gameManagerInsta.ShowPromptText("扩建完成", false);
+                }, null, () => GameManager.gameManagerInsta.selectPanel.ShowPanel(GameDatas.WuGuangGaoTiShiString));
+            });
+            return;
+        }
+        enAddButtonStatus addButtonStatus;
+        double huaFei;
+        if (GameDatas.zhuoZis.Count < RoleController.GetDianPuMianJi() / GameDatas.ZhuoZiMianJi)
+        {
+            addButtonStatus = enAddButtonStatus.AddZhuoZi;
+            huaFei = RoleController.GetAddZhuoZiNeedZiJin();
+        }
+        else if (RoleController.GetZhuangXiuNeedZiJin() != double.MaxValue)
+        {
+            addButtonStatus = enAddButtonStatus.KuoZuMianJi;
+            huaFei = RoleController.GetZhuangXiuNeedZiJin();
+        }
+        else
+        {
+            GameManager.gameManagerInsta.ShowPromptText("已没有可扩建的店面");
+            return;
+        }
+        string tip = addButtonStatus == enAddButtonStatus.AddZhuoZi ? "添加一张桌子" : "租用并装修下一间店面（+50㎡）";
+        GameManager.gameManagerInsta.selectPanel.ShowPanel("花费" + CommonDefine.NumberToString(huaFei) + "元" + tip + "，需要"
+            + GameDatas.addButtongZhuangTaiChiXuShiJians[addButtonStatus] + "天完成，是否确认？", "取  消", "确  定", index =>
+        {
+            if (index == 0)
+            {
+                return;
+            }
+            if (GameDatas.roleJiaMiData.ziJin < huaFei)
+            {
+                GameManager.gameManagerInsta.ShowDaiKuanSelect(huaFei - GameDatas.roleJiaMiData.ziJin, isDaiKuan =>
+                {
+                    if (isDaiKuan)
+                    {
+                        DoKuoJian(addButtonStatus, huaFei);
+                    }
+                });
+                return;
+            }
+            DoKuoJian(addButtonStatus, huaFei);
+        });
+    }
+
+    void DoKuoJian(enAddButtonStatus addButtonStatus, double huaFei)
+    {
+        RoleController.DoZiJinBianHua(-huaFei);
+        GameDatas.addButtonStatus = addButtonStatus;
+        GameDatas.addButtonStatusStartShiJian = GameDatas.GetCurrentDateDay();
+        GameDatas.SaveAddButtonStatus();
+        RefreshAddButton();
+    }
+
+    /// <summary>
+    /// Starts an ad boost for today after a rewarded video; refused while it runs or inside its
+    /// interval.
+    /// </summary>
+    public void OnAdZengYiClick(enAdZengYi adZengYi)
+    {
+        GameManager.gameManagerInsta.soundManager.PlayButtonSound();
+        if (GameDatas.adZengYis.ContainsKey(adZengYi))
+        {
+            GameManager.gameManagerInsta.ShowPromptText("该增益正在生效中");
+            return;
+        }
+        if ((GameDatas.GetCurrentDateDay() - GameDatas.adZengYiLastDateTimes[adZengYi]).Days < GameDatas.AdZengYiStatusJianGeShiJians[adZengYi])
+        {
+            GameManager.gameManagerInsta.ShowPromptText("该增益还在间隔时间内");
+            return;
+        }
+        AdController.adControllerInsta.ShowRewardBasedVideoAd(() =>
+        {
+            GameDatas.adZengYis.Add(adZengYi, GameDatas.GetCurrentDateDay());
+            GameDatas.SaveAdZengYi();
+            GameDatas.adZengYiLastDateTimes[adZengYi] = GameDatas.GetCurrentDateDay();
+            GameDatas.SaveAdZengYiLastDateTime();
+            RefreshAdZengYiText();
+            RefreshPaiDuiText();
+            GameManager.gameManagerInsta.ShowPromptText("获得增益：" + adZengYi.GetEnumDescription(), false);
+        }, null, () => GameManager.gameManagerInsta.selectPanel.ShowPanel(GameDatas.WuGuangGaoTiShiString));
+    }
+
+    /// <summary>
     /// One button per pending random event.
     /// </summary>
     public void RefreshSuiJiShiJian()

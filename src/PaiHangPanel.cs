@@ -51,6 +51,7 @@ public class PaiHangPanel : BaseErJiPanel
         // Runs after base.ShowPanel so the activeSelf guard in the refresh sees the panel as
         // active.
         RefreshPaiMingWeiShangChuanButton();
+        WebManager.GetPaiHangData();
     }
 
     /// <summary>

@@ -99,12 +99,16 @@ namespace UnityEngine
     /// <summary>Resumes the coroutine in the next frame (next FrameDriver.Step).</summary>
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    /// <summary>Resumes a waiting coroutine once isDone is true (may be set from a background task).</summary>
+    /// <summary>
+    /// Resumes a waiting coroutine once isDone is true (set from a background task). Frames run game
+    /// time with no real waiting, so a frame gives the operation up to ten real seconds to finish.
+    /// </summary>
     public class AsyncOperation : YieldInstruction
     {
-        volatile bool done;
-        public bool isDone { get { return done; } }
-        internal void MarkDone() { done = true; }
+        readonly System.Threading.ManualResetEventSlim done = new System.Threading.ManualResetEventSlim();
+        public bool isDone { get { return done.IsSet; } }
+        internal void MarkDone() { done.Set(); }
+        internal bool WaitDone() { return done.Wait(10000); }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -136,7 +140,7 @@ namespace UnityEngine
             if (waitingFor is Coroutine inner) return inner.done;
             if (FrameDriver.frameCount < readyFrame) return false;
             if (waitingFor is WaitForSeconds) return FrameDriver.time >= readyTime;
-            if (waitingFor is AsyncOperation op) return op.isDone;
+            if (waitingFor is AsyncOperation op) return op.WaitDone();
             return true;   // null, WaitForEndOfFrame and anything else: next frame
         }
 

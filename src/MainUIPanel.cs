@@ -164,7 +164,8 @@ public class MainUIPanel : MonoBehaviour
 
     public void RefreshShuaiMaiButton()
     {
-        shuaiMaiButtonGo.SetActive(GameDatas.shuaiMaiDatas.Count > 0);
+        // Bought offers stay in the list with nothing left.
+        shuaiMaiButtonGo.SetActive(GameDatas.shuaiMaiDatas.Exists(shuaiMaiData => shuaiMaiData.shiCaiShuLiang > 0));
     }
 
     public void RefreshWeiXinZiJinButton()

@@ -118,11 +118,11 @@ public class XuanChuanPanel : BaseErJiPanel
         else if (xuanChuanData.xuanChuanType == enXuanChuanType.WangHongHeZuo)
         {
             // The probability arrays are indexed by scale, so they need an entry for each scale.
-            str += "<color=#93ee79>\r\n<宣传期间有" + GameDatas.WangHongHeZuoShuangBeiChuShiJingYanGaiLvs[xuanChuanjiBie] * 100 + "%的概率获得双倍厨师经验></color>";
+            str += "<color=#93ee79>\r\n<宣传期间有" + CommonDefine.NumberToString(GameDatas.WangHongHeZuoShuangBeiChuShiJingYanGaiLvs[xuanChuanjiBie] * 100) + "%的概率获得双倍厨师经验></color>";
         }
         else if (xuanChuanData.xuanChuanType == enXuanChuanType.YingShiZhiRu)
         {
-            str += "<color=#93ee79>\r\n<宣传期间店铺有" + GameDatas.YingShiZhiRuShuangBeiRenQiGaiLvs[xuanChuanjiBie] * 100 + "%的概率获得双倍人气></color>";
+            str += "<color=#93ee79>\r\n<宣传期间店铺有" + CommonDefine.NumberToString(GameDatas.YingShiZhiRuShuangBeiRenQiGaiLvs[xuanChuanjiBie] * 100) + "%的概率获得双倍人气></color>";
         }
 
         GameManager.gameManagerInsta.selectPanel.ShowPanel(str, "取  消", "确  定",

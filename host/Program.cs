@@ -174,6 +174,11 @@ public static class Program
         object target = Find(spec, out string name);
         MethodInfo method = target.GetType().GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)
             ?? throw new ArgumentException("no method " + name + " with " + args.Length + " arguments");
+        // A tap reaches only what is on the screen; the scene's buttons that open panels call ShowPanel.
+        if (name.StartsWith("On") && !((Component)target).gameObject.activeInHierarchy)
+        {
+            throw new ArgumentException(spec + " is not on the screen");
+        }
         ParameterInfo[] parameters = method.GetParameters();
         object[] values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)

@@ -91,13 +91,13 @@ public class BusinessDayTests
         TestGame.Run("call YingYePanel.ShowPanel");
         int planned = GameDatas.newGuKeTimes.Values.Sum();
         Assert.Equal("今日客流量总计：" + planned, Gm.yingYePanel.jinRiKeLiuLiangText.text);
-        Assert.Contains("一个厨师都没有", TestGame.Run("call YingYePanel.OnYingYeShiJianClick 11"));
+        Assert.Contains("一个厨师都没有", TestGame.Run("call YingYePanel.ShowPanel\ncall YingYePanel.OnYingYeShiJianClick 11"));
         TestGame.Hire("ChuShiPanel", 1);
-        Assert.Contains("一个服务员都没有", TestGame.Run("call YingYePanel.OnYingYeShiJianClick 11"));
+        Assert.Contains("一个服务员都没有", TestGame.Run("call YingYePanel.ShowPanel\ncall YingYePanel.OnYingYeShiJianClick 11"));
         TestGame.Hire("FuWuYuanPanel", 1);
-        Assert.Contains("一点食材都没有", TestGame.Run("call YingYePanel.OnYingYeShiJianClick 11"));
+        Assert.Contains("一点食材都没有", TestGame.Run("call YingYePanel.ShowPanel\ncall YingYePanel.OnYingYeShiJianClick 11"));
         TestGame.Run("call CaiGouJiHuaPanel.ShowPanel\ncall CaiGouJiHuaPanel.OnZhiNengCaiGouButtonClick\ncall CaiGouJiHuaPanel.OnLiJiZhiXingButtonClick");
-        Assert.Contains("开始营业", TestGame.Run("call YingYePanel.OnYingYeShiJianClick 11"));
+        Assert.Contains("开始营业", TestGame.Run("call YingYePanel.ShowPanel\ncall YingYePanel.OnYingYeShiJianClick 11"));
         DateTime opened = GameDatas.GetCurrentDateTime();
         TestGame.Run("wait 2");
         Assert.Equal(opened.AddMinutes(10), GameDatas.GetCurrentDateTime());

@@ -185,7 +185,7 @@ public class DayEndTests
         TestGame.Start(folder);
         TestGame.Run("call PreCunDangItem.OnCunDangClick\ncall CunDangPanel.OnJinRuYouXi");
         Assert.Equal(enZhiDao.CloseChuShi, GameDatas.currentZhiDao);
-        TestGame.Run("call GuanLiPanel.OnChuShiGuanLiButtonClick");
+        TestGame.Run("call GuanLiPanel.ShowPanel\ncall GuanLiPanel.OnChuShiGuanLiButtonClick");
         string output = "";
         for (int i = 0; i < 300 && GameDatas.currentZhiDao != enZhiDao.End; i++)
         {

@@ -112,7 +112,7 @@ public class RankingTests
         File.Delete(Path.Combine(folder, "HuoGuoWeb.records.txt"));
         int port = Proxy();
         GameDatas.isWebYanZhengMaYouXiao = true;
-        TestGame.Start();
+        string saves = TestGame.Start();
         TestGame.NewSave("老王火锅");
         LevelUp();
         Assert.Equal(2, GameDatas.dianPuDengJi);
@@ -126,11 +126,12 @@ public class RankingTests
         Assert.Contains("[提示] 数据上传成功", Frames(_ => GameDatas.dianPuShengJiJiLuDatas[2].isUpload, TestGame.Run("call SelectPanel.OnSelectButtonClick 1")));
         Assert.False(panel.paiMingWeiShangChuanButtonGo.activeSelf);
 
-        TestGame.Run("call PaiHangPanel.HidePanel");
+        TestGame.Start(saves);
         TestGame.NewSave("老李火锅");
         LevelUp();
         Frames(_ => GameDatas.dianPuShengJiJiLuDatas[2].isUpload);
         TestGame.Run("call PaiHangPanel.ShowPanel");
+        panel = GameManager.gameManagerInsta.paiHangPanel;
         Frames(_ => !panel.huoQuShuJuZhongText.gameObject.activeSelf);
         Assert.Equal("老王火锅\r\n老李火锅", panel.dianPuNameText.text);
         Assert.Equal("2020年06月02日\r\n2020年06月02日", panel.jingShengShiJianText.text);

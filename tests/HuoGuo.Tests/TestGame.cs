@@ -96,6 +96,6 @@ static class TestGame
     public static string StaffBuyAndOpen()
     {
         return Hire("ChuShiPanel", 2) + Hire("FuWuYuanPanel", 2)
-            + Run("call CaiGouJiHuaPanel.ShowPanel\ncall CaiGouJiHuaPanel.OnZhiNengCaiGouButtonClick\ncall CaiGouJiHuaPanel.OnLiJiZhiXingButtonClick\ncall YingYePanel.OnYingYeShiJianClick 11");
+            + Run("call CaiGouJiHuaPanel.ShowPanel\ncall CaiGouJiHuaPanel.OnZhiNengCaiGouButtonClick\ncall CaiGouJiHuaPanel.OnLiJiZhiXingButtonClick\ncall YingYePanel.ShowPanel\ncall YingYePanel.OnYingYeShiJianClick 11");
     }
 }

@@ -8,18 +8,13 @@ public class BusinessDayTests
 {
     static GameManager Gm { get { return GameManager.gameManagerInsta; } }
 
-    static string Select(int index)
-    {
-        return TestGame.Run("call SelectPanel.OnSelectButtonClick " + index);
-    }
-
     [Fact]
     public void ChefsAreHiredToTheCapPromotedAndFired()
     {
         TestGame.OpenShop();
         GameDatas.roleJiaMiData.ziJin = 500;
         Assert.Contains("可向银行贷款500元", TestGame.Hire("ChuShiPanel", 1));
-        Assert.Contains("招聘成功", Select(1));
+        Assert.Contains("招聘成功", TestGame.Select(1));
         GameDatas.roleJiaMiData.ziJin = 100000;
         TestGame.Hire("ChuShiPanel", 3);
         Assert.Contains("可招聘厨师数量达到上限", TestGame.Hire("ChuShiPanel", 1));
@@ -29,7 +24,7 @@ public class BusinessDayTests
         int xingJi = chuShi.GetChuShiXingJi();
         GameDatas.roleJiaMiData.ziJin = 0;
         Assert.Contains("可分配厨师经验不足", TestGame.Run("call PreChuShiItem#0.OnShengXingButtonClick\ncall SelectPanel.OnSelectButtonClick 1"));
-        Assert.Contains("资金不足，晋升失败", Select(1));
+        Assert.Contains("资金不足，晋升失败", TestGame.Select(1));
         GameDatas.roleJiaMiData.keFenPeiChuShiJingYan = 100000;
         Assert.Contains("厨师评级提升成功", TestGame.Run("call PreChuShiItem#0.OnShengXingButtonClick\ncall SelectPanel.OnSelectButtonClick 1"));
         Assert.Equal(xingJi + 1, chuShi.GetChuShiXingJi());
@@ -41,7 +36,7 @@ public class BusinessDayTests
         GameDatas.roleJiaMiData.ziJin = 100000;
         ChuShi fired = FrameDriver.FindComponents<PreChuShiItem>()[1].chuShi;
         Assert.Contains("确认解雇该名厨师", TestGame.Run("call PreChuShiItem#1.OnChuShiClick\ncall SelectPanel.OnSelectButtonClick 0"));
-        Select(0);
+        TestGame.Select(0);
         Assert.DoesNotContain(fired, GameDatas.chuShis);
         Assert.Equal(100000 - fired.GetXinZi() * 30, GameDatas.roleJiaMiData.ziJin);
     }
@@ -77,8 +72,8 @@ public class BusinessDayTests
         GameDatas.huoGuoDianStatus = enHuoGuoDianStatus.DaiDaYang;
         Assert.Contains("额外收取30%", TestGame.Run("call CaiGouJiHuaPanel.OnLiJiZhiXingButtonClick"));
         GameDatas.roleJiaMiData.ziJin = 100;
-        Assert.Contains("可向银行贷款", Select(1));
-        Assert.Contains("采购成功", Select(1));
+        Assert.Contains("可向银行贷款", TestGame.Select(1));
+        Assert.Contains("采购成功", TestGame.Select(1));
         Assert.Equal(total * 1.3, GameDatas.dianPuJinRiData.jinRiCaiGouZhiChu, 3);
         Assert.Equal(0, GameDatas.roleJiaMiData.ziJin, 3);
         Assert.All(items.Select(item => item.caiPin), caiPin => Assert.True(caiPin.GetCaiPinKuCun() >= RoleController.GetMeiCaiPinDianCanShu()));

@@ -7,11 +7,6 @@ public class DayEndTests
 {
     static GameManager Gm { get { return GameManager.gameManagerInsta; } }
 
-    static string Select(int index)
-    {
-        return TestGame.Run("call SelectPanel.OnSelectButtonClick " + index);
-    }
-
     static void AddEvents(params enSuiJiShiJianType[] events)
     {
         GameDatas.suiJiShiJianList.AddRange(events);
@@ -27,7 +22,7 @@ public class DayEndTests
         GameDatas.daiKuanDatas.Add(GameDatas.GetCurrentDateDay().AddDays(1), RoleController.GetDaiKuanShangXian());
         GameDatas.huoGuoDianStatus = enHuoGuoDianStatus.DaiZhiFuFeiYong;
         Assert.Contains("可向银行贷款", TestGame.Run("call DaYangPenl.ShowPanel True\ncall DaYangPenl.OnZhiFuButtonClick"));
-        string output = Select(1);
+        string output = TestGame.Select(1);
         Assert.Contains("信用额度不足，贷款失败", output);
         Assert.Contains("店铺宣布破产", output);
         Assert.True(GameDatas.isPoChan);
@@ -45,11 +40,11 @@ public class DayEndTests
         TestGame.OpenShop();
         bool? granted = null;
         Gm.ShowDaiKuanSelect(7000, ok => granted = ok);
-        Select(1);
+        TestGame.Select(1);
         Assert.True(granted);
         Assert.Equal(27000, GameDatas.roleJiaMiData.ziJin);
         Gm.ShowDaiKuanSelect(RoleController.GetDaiKuanShangXian() - 6999, ok => granted = ok);
-        Assert.Contains("信用额度不足，贷款失败", Select(1));
+        Assert.Contains("信用额度不足，贷款失败", TestGame.Select(1));
         Assert.False(granted);
 
         GameDatas.currentDateTime = GameDatas.GetCurrentDateDay().AddDays(3);
@@ -91,7 +86,7 @@ public class DayEndTests
         GameDatas.shiCaiKuCuns[1].AddKuCun(5000, GameDatas.GetCurrentDateDay().AddDays(-30));
         RoleController.DoOneDayOver();
         Assert.Contains("以下库存食材已过保质期", Gm.selectPanel.promptText.text);
-        Select(0);
+        TestGame.Select(0);
         Assert.False(GameDatas.shiCaiKuCuns.ContainsKey(1));
 
         foreach (CaiPin caiPin in GameDatas.caiPinDatas.Values.Take(GameDatas.dianPuDengJiDatas[2].needJieSuoCaiPinShuLiang))
@@ -118,11 +113,11 @@ public class DayEndTests
 
         GameDatas.roleJiaMiData.ziJin = 0;
         Assert.Contains("私  了", TestGame.Run("call PreShiJianItem#0.OnShiJianButtonClick"));
-        Assert.Contains("资金不足", Select(0));
+        Assert.Contains("资金不足", TestGame.Select(0));
         GameDatas.roleJiaMiData.ziJin = 100000;
         TestGame.Run("call PreShiJianItem#0.OnShiJianButtonClick\ncall SelectPanel.OnSelectButtonClick 0");
         Assert.Equal(100000 - GameDatas.guoQiShiCaiPeiChangJinE[0], GameDatas.roleJiaMiData.ziJin);
-        Select(0);
+        TestGame.Select(0);
 
         double ziJin = GameDatas.roleJiaMiData.ziJin;
         Assert.Contains("成功获得", TestGame.Run("call PreShiJianItem#0.OnShiJianButtonClick\ncall SelectPanel.OnSelectButtonClick 1"));
@@ -147,13 +142,13 @@ public class DayEndTests
         TestGame.OpenShop();
         AddEvents(enSuiJiShiJianType.MingRenGuangLin);
         Assert.Contains("打烊后可在此处查看任务完成情况", TestGame.Run("call PreShiJianItem.OnShiJianButtonClick"));
-        Select(0);
+        TestGame.Select(0);
         GameDatas.huoGuoDianStatus = enHuoGuoDianStatus.DaiDaYang;
         int total = GameDatas.newGuKeTimes.Values.Sum();
         GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu = total;
         GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu = total;
         Assert.Contains("获得永久+2基础客流量", TestGame.Run("call PreShiJianItem.OnShiJianButtonClick"));
-        Select(0);
+        TestGame.Select(0);
         Assert.Equal(2, GameDatas.suiJiShiJianAddKeLiuLiangs[enSuiJiShiJianType.MingRenGuangLin]);
         Assert.True(GameDatas.dianPuBuffs.ContainsKey(enDianPuBuff.ZengJiaKeLiu));
     }
@@ -165,10 +160,10 @@ public class DayEndTests
         string output = TestGame.Run("call MainUIPanel.OnDengJiClick");
         Assert.Contains("晋升【Lv2", output);
         Assert.Contains("解锁菜品" + GameDatas.dianPuDengJiDatas[2].needJieSuoCaiPinShuLiang + "道（未达成）", output);
-        Select(0);
+        TestGame.Select(0);
         GameDatas.riLiRuns.Add(GameDatas.dianPuDengJiDatas[2].riJunLiRun);
         Assert.Contains("元（已达成）", TestGame.Run("call MainUIPanel.OnDengJiClick"));
-        Select(0);
+        TestGame.Select(0);
         GameDatas.dianPuDengJi = GameDatas.dianPuDengJiDatas.Count;
         Assert.Contains("店铺已达到最高等级", TestGame.Run("call MainUIPanel.OnDengJiClick"));
     }

@@ -60,6 +60,14 @@ static class TestGame
         return output;
     }
 
+    /// <summary>
+    /// Answers the open dialog with its button index.
+    /// </summary>
+    public static string Select(int index)
+    {
+        return Run("call SelectPanel.OnSelectButtonClick " + index);
+    }
+
     public static string NewSave(string name)
     {
         return Run("call CunDangPanel.OnNewCunDangButtonClick\nset CunDangPanel.cunDangNameInputField " + name + "\ncall CunDangPanel.OnKaiShiYouXiClick");

@@ -260,17 +260,12 @@ public class GameManager : MonoBehaviour
         mainUIPanel.yingYeKeYongFlg.SetActive(false);
         if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.YingYe){
             mainUIPanel.yingYeKeYongFlg.SetActive(true);
-            // Holds the current hour, not minutes. Flag stays on only when no later-arriving group
-            // with a positive count is left for today.
-            int currentMinute = GameDatas.GetCurrentDateTime().Hour; 
-            for (int i = currentMinute; i <= 23; i++){
-                foreach (var newGuKeTime in GameDatas.newGuKeTimes){
-                    if (newGuKeTime.Key > i * 60 && newGuKeTime.Value > 0){
-                        mainUIPanel.yingYeKeYongFlg.SetActive(false);
-                        break;
-                    }
-                }
-                if (!mainUIPanel.yingYeKeYongFlg.activeSelf){
+            // The minute of the day. Flag stays on only when no later-arriving group with a
+            // positive count is left for today.
+            int currentMinute = GameDatas.GetCurrentDateTime().Hour * 60 + GameDatas.GetCurrentDateTime().Minute; 
+            foreach (var newGuKeTime in GameDatas.newGuKeTimes){
+                if (newGuKeTime.Key > currentMinute && newGuKeTime.Value > 0){
+                    mainUIPanel.yingYeKeYongFlg.SetActive(false);
                     break;
                 }
             }

@@ -111,6 +111,12 @@ public class PreZhiDaoItem : MonoBehaviour
         // Hide before advancing, so the next step's OnEnable rebinds from a clean state.
         gameObject.SetActive(false);
         GameManager.gameManagerInsta.zhiDaoPanel.gameObject.SetActive(false);
+        // A close tap that opens the bill at once has already moved the guide on to the payment
+        // step (DaYangPenl.ShowPanel), so it is not moved again.
+        if (GameManager.gameManagerInsta.zhiDaoPanel.zhiDaoItemList.IndexOf(this) != (int)GameDatas.currentZhiDao)
+        {
+            return;
+        }
 
         // The confirm-hire steps send the guide back to the matching hire step until two of that
         // role are hired.

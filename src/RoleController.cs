@@ -1009,6 +1009,7 @@ public class RoleController
                     foreach (var pici in item.Value)
                     {
                         GameDatas.shiCaiKuCuns[item.Key].shiCaiDatas.Remove(pici);
+                        GameDatas.shiCaiKuCuns[item.Key].sortCaiGouRiQiList.Remove(pici);
                         // An ingredient with no batches left is removed completely from the stock.
                         if (GameDatas.shiCaiKuCuns[item.Key].shiCaiDatas.Count == 0)
                         {
@@ -1724,9 +1725,11 @@ public class RoleController
             {
                 DialogController.ShowPingLun("APP_STORE_ID", null);
             }
+            DoCheckGuoQiShiCai();
         }, false);
         GameManager.gameManagerInsta.mainUIPanel.RefreshDianPuDengJi();
         GameManager.gameManagerInsta.mainUIPanel.RefreshSuoFlg();
+        GameManager.gameManagerInsta.mainUIPanel.RefreshPaiDuiText();
 
         var upLoadData = new DianPuShengJiJiLuData();
         upLoadData.dianPuDengJi = GameDatas.dianPuDengJi;
@@ -1849,10 +1852,14 @@ public class RoleController
         DoDianPuBuffCheck();
         //检查酱料
         DoJiangLiaoCheck();
-        //检查过期食材
-        DoCheckGuoQiShiCai();
         //检查店铺升级
+        int dengJi = GameDatas.dianPuDengJi;
         DoDianPuShengJi();
+        //检查过期食材，晋升当天由晋升提示的按钮检查
+        if (dengJi == GameDatas.dianPuDengJi)
+        {
+            DoCheckGuoQiShiCai();
+        }
         //检查加速
         CheckJiaSu();
         // The Wednesday event is added only below max level, and after any level-up above.

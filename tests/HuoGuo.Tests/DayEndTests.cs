@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -84,11 +85,18 @@ public class DayEndTests
 
         GameDatas.shiCaiKuCuns.Add(1, new KuCunShiCai(1));
         GameDatas.shiCaiKuCuns[1].AddKuCun(5000, GameDatas.GetCurrentDateDay().AddDays(-30));
+        GameDatas.shiCaiKuCuns[1].AddKuCun(1000, GameDatas.GetCurrentDateDay());
+        GameDatas.shiCaiKuCuns.Add(2, new KuCunShiCai(2));
+        GameDatas.shiCaiKuCuns[2].AddKuCun(500, GameDatas.GetCurrentDateDay().AddDays(-30));
         RoleController.DoOneDayOver();
         Assert.Contains("以下库存食材已过保质期", Gm.selectPanel.promptText.text);
         TestGame.Select(0);
-        Assert.False(GameDatas.shiCaiKuCuns.ContainsKey(1));
+        Assert.False(GameDatas.shiCaiKuCuns.ContainsKey(2));
+        TestGame.Run("call GuanLiPanel.ShowPanel\ncall GuanLiPanel.OnShiCaiButtonClick");
+        Assert.Equal(1000, GameDatas.shiCaiKuCuns[1].GetMinBaoZhiQi()[1]);
 
+        // On the level-up day the expired-stock offer follows the level-up message.
+        GameDatas.shiCaiKuCuns[1].AddKuCun(500, GameDatas.GetCurrentDateDay().AddDays(-30));
         foreach (CaiPin caiPin in GameDatas.caiPinDatas.Values.Take(GameDatas.dianPuDengJiDatas[2].needJieSuoCaiPinShuLiang))
         {
             caiPin.isJieSuo = true;
@@ -99,6 +107,8 @@ public class DayEndTests
         Assert.Contains("恭喜晋升【Lv2", Gm.selectPanel.promptText.text);
         Assert.True(GameDatas.dianPuShengJiJiLuDatas.ContainsKey(2));
         Assert.Equal("Lv2 " + GameDatas.dianPuDengJiDatas[2].dengJiString, Gm.mainUIPanel.dengJiText.text);
+        Assert.StartsWith("排队：0/" + GameDatas.dianPuDengJiDatas[2].jiChuPaiDuiRenShuShangXian + "人", Gm.mainUIPanel.paiDuiText.text);
+        Assert.Contains("以下库存食材已过保质期", TestGame.Select(0));
     }
 
     [Fact]
@@ -181,12 +191,21 @@ public class DayEndTests
         TestGame.Run("call PreCunDangItem.OnCunDangClick\ncall CunDangPanel.OnJinRuYouXi");
         Assert.Equal(enZhiDao.CloseChuShi, GameDatas.currentZhiDao);
         TestGame.Run("call GuanLiPanel.ShowPanel\ncall GuanLiPanel.OnChuShiGuanLiButtonClick");
+        // The day's only guests arrive at 11:05; the close is tapped once every table is free.
+        GameDatas.newGuKeTimes.Clear();
+        GameDatas.newGuKeTimes.Add(11 * 60 + 5, 2);
         string output = "";
+        List<enZhiDao> tapped = new List<enZhiDao>();
         for (int i = 0; i < 300 && GameDatas.currentZhiDao != enZhiDao.End; i++)
         {
-            output += TestGame.Run(Gm.zhiDaoPanel.gameObject.activeSelf ? "click ZhiDaoPanel.zhiDaoButton" : "wait 1");
+            bool tap = Gm.zhiDaoPanel.gameObject.activeSelf && (GameDatas.currentZhiDao != enZhiDao.DianJiDaYang || GameDatas.zhuoZis.Values.All(zhuoZi => zhuoZi.zhuoZiStatus == enZhuoZiStatus.Null));
+            if (tap)
+            {
+                tapped.Add(GameDatas.currentZhiDao);
+            }
+            output += TestGame.Run(tap ? "click ZhiDaoPanel.zhiDaoButton" : "wait 1");
         }
-        Assert.Equal(enZhiDao.End, GameDatas.currentZhiDao);
+        Assert.Equal(new[] { enZhiDao.DianJiYingYe2, enZhiDao.DianJiDaYang, enZhiDao.ZhiFuFeiYong }, tapped.Skip(tapped.Count - 3));
         Assert.Equal(2, GameDatas.chuShis.Count);
         Assert.Equal(2, GameDatas.fuWuYuans.Count);
         Assert.Contains("成功委派宣传任务", output);

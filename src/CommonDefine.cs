@@ -98,11 +98,11 @@ public static class CommonDefine {
         number = Math.Round(Math.Abs(number), 2);
         long intNumber = (long)number;
         // Keeps only the rounded fraction. For example, 1234.5 gives "1,234.5", and the fraction
-        // digits come from the culture's ToString with '.' as separator.
+        // digits come from the invariant ToString, whatever the device's decimal separator.
         number = Math.Round(number - intNumber, 2);
         string doubleString = string.Empty;
         if (number != 0) {
-            doubleString = NumberToString(intNumber) + "." + number.ToString().Split('.')[1];
+            doubleString = NumberToString(intNumber) + "." + number.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[1];
         } else {
             doubleString = NumberToString(intNumber);
         }

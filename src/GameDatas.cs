@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using System.Reflection;
 
 public class GameDatas
@@ -1284,10 +1285,10 @@ public class GameDatas
                     dianPuJinRiData.jinRiYongCanGuKeShu = int.Parse(values[i + 1]);
                     break;
                 case "jinRiCaiGouZhiChu":
-                    dianPuJinRiData.jinRiCaiGouZhiChu = double.Parse(values[i + 1]);
+                    dianPuJinRiData.jinRiCaiGouZhiChu = double.Parse(values[i + 1], CultureInfo.InvariantCulture);
                     break;
                 case "jinRiCaiPinShouRu":
-                    dianPuJinRiData.jinRiCaiPinShouRu = double.Parse(values[i + 1]);
+                    dianPuJinRiData.jinRiCaiPinShouRu = double.Parse(values[i + 1], CultureInfo.InvariantCulture);
                     break;
                 case "jinRiYinPinShouRu":
                     dianPuJinRiData.jinRiYinPinShouRu = int.Parse(values[i + 1]);
@@ -1310,11 +1311,11 @@ public class GameDatas
         saveString.Append(',');
         saveString.Append("jinRiCaiGouZhiChu");
         saveString.Append(',');
-        saveString.Append(dianPuJinRiData.jinRiCaiGouZhiChu.ToString());
+        saveString.Append(dianPuJinRiData.jinRiCaiGouZhiChu.ToString(CultureInfo.InvariantCulture));
         saveString.Append(',');
         saveString.Append("jinRiCaiPinShouRu");
         saveString.Append(',');
-        saveString.Append(dianPuJinRiData.jinRiCaiPinShouRu.ToString());
+        saveString.Append(dianPuJinRiData.jinRiCaiPinShouRu.ToString(CultureInfo.InvariantCulture));
         saveString.Append(',');
         saveString.Append("jinRiYinPinShouRu");
         saveString.Append(',');
@@ -1512,7 +1513,7 @@ public class GameDatas
             int valuesCount = 0;
             ChuShi chuShi = new ChuShi();
             chuShi.chuShiName = values[valuesCount++];
-            chuShi.baseChuCaiSuDu = double.Parse(values[valuesCount++]);
+            chuShi.baseChuCaiSuDu = double.Parse(values[valuesCount++], CultureInfo.InvariantCulture);
             chuShi.yiChuCaiCiShu = int.Parse(values[valuesCount++]);
             chuShi.jinRiChuCai = int.Parse(values[valuesCount++]);
             chuShi.nextChuCaiDateTime = DateTime.Parse(values[valuesCount++]);
@@ -1532,7 +1533,7 @@ public class GameDatas
                 saveString.Append("\r\n");
             saveString.Append(item.chuShiName);
             saveString.Append(',');
-            saveString.Append(item.baseChuCaiSuDu);
+            saveString.Append(item.baseChuCaiSuDu.ToString(CultureInfo.InvariantCulture));
             saveString.Append(',');
             saveString.Append(item.yiChuCaiCiShu);
             saveString.Append(',');
@@ -1559,8 +1560,8 @@ public class GameDatas
             int valuesCount = 0;
             FuWuYuan fuWuYuan = new FuWuYuan();
             fuWuYuan.fuWuYuanName = values[valuesCount++];
-            fuWuYuan.baseDianCanSuDu = double.Parse(values[valuesCount++]);
-            fuWuYuan.baseQingJieSuDu = double.Parse(values[valuesCount++]);
+            fuWuYuan.baseDianCanSuDu = double.Parse(values[valuesCount++], CultureInfo.InvariantCulture);
+            fuWuYuan.baseQingJieSuDu = double.Parse(values[valuesCount++], CultureInfo.InvariantCulture);
             fuWuYuan.gongZuoCiShu = int.Parse(values[valuesCount++]);
             fuWuYuan.nextKongXianDateTime = DateTime.Parse(values[valuesCount++]);
 
@@ -1579,9 +1580,9 @@ public class GameDatas
                 saveString.Append("\r\n");
             saveString.Append(item.fuWuYuanName);
             saveString.Append(',');
-            saveString.Append(item.baseDianCanSuDu);
+            saveString.Append(item.baseDianCanSuDu.ToString(CultureInfo.InvariantCulture));
             saveString.Append(',');
-            saveString.Append(item.baseQingJieSuDu);
+            saveString.Append(item.baseQingJieSuDu.ToString(CultureInfo.InvariantCulture));
             saveString.Append(',');
             saveString.Append(item.gongZuoCiShu);
             saveString.Append(',');
@@ -1724,7 +1725,7 @@ public class GameDatas
         string[] values = PlayerPrefs.GetString(saveKeys.daiKuanDatasKey).Split(new char[] { ',' });
         for (int i = 0; i < values.Length; i += 2)
         {
-            daiKuanDatas.Add(DateTime.Parse(values[i]), double.Parse(values[i + 1]));
+            daiKuanDatas.Add(DateTime.Parse(values[i]), double.Parse(values[i + 1], CultureInfo.InvariantCulture));
         }
 
     }
@@ -1738,7 +1739,7 @@ public class GameDatas
                 saveString.Append(',');
             saveString.Append(item.Key.ToString());
             saveString.Append(',');
-            saveString.Append(item.Value.ToString());
+            saveString.Append(item.Value.ToString(CultureInfo.InvariantCulture));
         }
 
 
@@ -1820,10 +1821,10 @@ public class GameDatas
                         lianSuoJiaMengData.lianSuoId = int.Parse(values[i + 1]);
                         break;
                     case "zongDianZhouLiRu":
-                        lianSuoJiaMengData.zongDianZhouLiRu = double.Parse(values[i + 1]);
+                        lianSuoJiaMengData.zongDianZhouLiRu = double.Parse(values[i + 1], CultureInfo.InvariantCulture);
                         break;
                     case "guDingShouYi":
-                        lianSuoJiaMengData.guDingShouYi = double.Parse(values[i + 1]);
+                        lianSuoJiaMengData.guDingShouYi = double.Parse(values[i + 1], CultureInfo.InvariantCulture);
                         break;
                     case "isKeLingQu":
                         lianSuoJiaMengData.isKeLingQu = bool.Parse(values[i + 1]);
@@ -1848,11 +1849,11 @@ public class GameDatas
             saveString.Append(',');
             saveString.Append("zongDianZhouLiRu");
             saveString.Append(',');
-            saveString.Append(item.Value.zongDianZhouLiRu);
+            saveString.Append(item.Value.zongDianZhouLiRu.ToString(CultureInfo.InvariantCulture));
             saveString.Append(',');
             saveString.Append("guDingShouYi");
             saveString.Append(',');
-            saveString.Append(item.Value.guDingShouYi);
+            saveString.Append(item.Value.guDingShouYi.ToString(CultureInfo.InvariantCulture));
             saveString.Append(',');
             saveString.Append("isKeLingQu");
             saveString.Append(',');
@@ -1877,7 +1878,7 @@ public class GameDatas
             return;
         foreach (var item in PlayerPrefs.GetString(saveKeys.riLiRunKey).Split(new char[] { ',' }))
         {
-            riLiRuns.Add(double.Parse(item));
+            riLiRuns.Add(double.Parse(item, CultureInfo.InvariantCulture));
         }
     }
     public static void SaveRiLiRun()
@@ -1888,7 +1889,7 @@ public class GameDatas
         {
             if (saveString.Length != 0)
                 saveString.Append(',');
-            saveString.Append(item.ToString());
+            saveString.Append(item.ToString(CultureInfo.InvariantCulture));
         }
         if (saveString.Length == 0)
             PlayerPrefs.DeleteKey(saveKeys.riLiRunKey);
@@ -1912,7 +1913,7 @@ public class GameDatas
             int datasCount = 0;
             shuaiMaiData.shiCaiId = int.Parse(values[datasCount++]);
             shuaiMaiData.shiCaiShuLiang = int.Parse(values[datasCount++]);
-            shuaiMaiData.zheKou = float.Parse(values[datasCount++]);
+            shuaiMaiData.zheKou = float.Parse(values[datasCount++], CultureInfo.InvariantCulture);
             shuaiMaiData.shengYuBaoZhiQi = int.Parse(values[datasCount++]);
             shuaiMaiDatas.Add(shuaiMaiData);
         }
@@ -1930,7 +1931,7 @@ public class GameDatas
             saveString.Append(',');
             saveString.Append(item.shiCaiShuLiang);
             saveString.Append(',');
-            saveString.Append(item.zheKou);
+            saveString.Append(item.zheKou.ToString(CultureInfo.InvariantCulture));
             saveString.Append(',');
             saveString.Append(item.shengYuBaoZhiQi);
 
@@ -1940,6 +1941,7 @@ public class GameDatas
             PlayerPrefs.DeleteKey(saveKeys.shuaiMaiDatasKey);
         else
             PlayerPrefs.SetString(saveKeys.shuaiMaiDatasKey, saveString.ToString());
+        PlayerPrefs.Save();
     }
     #endregion
 
@@ -1966,8 +1968,8 @@ public class GameDatas
 
             jiXiaoDatas.Add(jiXiao, new List<double>()
             {
-                double.Parse(values[i+1]), //money
-                double.Parse(values[i+2]), //day
+                double.Parse(values[i+1], CultureInfo.InvariantCulture), //money
+                double.Parse(values[i+2], CultureInfo.InvariantCulture), //day
             }
             );
         }
@@ -1983,9 +1985,9 @@ public class GameDatas
                 saveString.Append(',');
             saveString.Append(item.Key.ToString());
             saveString.Append(',');
-            saveString.Append(item.Value[0]);
+            saveString.Append(item.Value[0].ToString(CultureInfo.InvariantCulture));
             saveString.Append(',');
-            saveString.Append(item.Value[1]);
+            saveString.Append(item.Value[1].ToString(CultureInfo.InvariantCulture));
         }
 
 
@@ -2311,6 +2313,7 @@ public class GameDatas
             PlayerPrefs.DeleteKey(saveKeys.huoGuoDianBuffKey);
         else
             PlayerPrefs.SetString(saveKeys.huoGuoDianBuffKey, saveString.ToString());
+        PlayerPrefs.Save();
 
     }
     #endregion

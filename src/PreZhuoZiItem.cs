@@ -94,7 +94,7 @@ public class PreZhuoZiItem : MonoBehaviour
 
 
             //记录营收总额
-            GameDatas.dianPuYingYeJiLuData.yingYeShouRu += System.Convert.ToInt64(Mathf.Ceil((float)yingYeZhangKe));
+            GameDatas.dianPuYingYeJiLuData.yingYeShouRu += System.Convert.ToInt64(System.Math.Ceiling(System.Math.Round(yingYeZhangKe, 2)));
             GameDatas.dianPuYingYeJiLuData.yinPinShouRu += addYingShi;
             RoleController.DoZiJinBianHua(yingYeZhangKe + addYingShi);
 
@@ -397,7 +397,7 @@ public class PreZhuoZiItem : MonoBehaviour
             case enZhuoZiStatus.YongCan:
                 timerBk.color = new Color32(58, 213, 46, 255);
                 timerDesc.text = "用餐中";
-                dianCanShuLiangText.gameObject.SetActive(false);
+                dianCanShuLiangText.gameObject.SetActive(true);
                 dianCanShuLiangText.text = "菜品x" + zhuoZi.dianCanCaiPinList.Count;
                 double yongCanShiJian = RoleController.GetYongCanShiJian(zhuoZi.dianCanCaiPinList.Count);
                 zhuoZiZhuangTaiTimer = new ZhuoZiZhuangTaiTimer(Time.time - zhuoZi.statusYiChiXuShiJian, yongCanShiJian,

@@ -125,6 +125,7 @@ public class WebManager
         catch (Exception e)
         {
             Debug.LogError(e.ToString());
+            GameManager.gameManagerInsta.paiHangPanel.ShowUploadResult(false);
         }
     }
 

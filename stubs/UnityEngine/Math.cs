@@ -100,5 +100,6 @@ namespace UnityEngine
     {
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
     }
 }

@@ -181,6 +181,21 @@ public class DayEndTests
     [Fact]
     public void TheTutorialLeadsThroughTheFirstDayAndResumesAfterARestart()
     {
+        // On a device whose decimal separator is a comma.
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            PlayTheTutorial();
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    static void PlayTheTutorial()
+    {
         string folder = TestGame.OpenShop();
         for (int i = 0; i < 6; i++)
         {

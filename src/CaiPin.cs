@@ -195,9 +195,9 @@ public class CaiPin {
             // The badge shows only with a 100% chance, enough funds, and a cook whose star level
             // is above the dish's current stars.
             if (caiPinJiBie < 5 && GetGaiJinChengGongLv() == 1.0d && GameDatas.roleJiaMiData.ziJin >= GetGaiJinHuaFei()) {
-                int needMaxChuShiXingJi = caiPinJiBie + 1;
+                int needChuShiXingJi = caiPinJiBie + 1;
                 foreach (ChuShi chuShi in GameDatas.chuShis) {
-                    if (chuShi.GetChuShiXingJi() >= needMaxChuShiXingJi) {
+                    if (chuShi.GetChuShiXingJi() >= needChuShiXingJi) {
                         return true;
                     }
                 }

@@ -51,16 +51,15 @@ public static class CommonDefine {
     public const string WhiteColor = "<color=#BEBEBE>";
 
     /// <summary>
-    /// Splits seconds into three fields of 3600, 60 and 1. For example, 3725 gives "01:02:05". The
-    /// local names do not match the units.
+    /// Splits seconds into three fields of 3600, 60 and 1. For example, 3725 gives "01:02:05".
     /// </summary>
     public static string TimeToString(float time) {
-        int day = (int)(time / 3600);
-        time -= day * 3600;
-        int hours = (int)(time / 60);
-        time -= hours * 60;
-        int min = (int)time;
-        return IntToString(day, 2) + ":" + IntToString(hours, 2) + ":" + IntToString(min, 2);
+        int hours = (int)(time / 3600);
+        time -= hours * 3600;
+        int minutes = (int)(time / 60);
+        time -= minutes * 60;
+        int seconds = (int)time;
+        return IntToString(hours, 2) + ":" + IntToString(minutes, 2) + ":" + IntToString(seconds, 2);
     }
 
     /// <summary>
@@ -110,23 +109,23 @@ public static class CommonDefine {
     }
 
     public static string NumberToString(long number) {
-        string unicode = "";
+        string head = "";
         if (number < 0) {
             number = -number;
-            unicode = "-";
+            head = "-";
         }
         char[] charList = number.ToString().ToCharArray();
-        string number_ = string.Empty;
+        string numberString = string.Empty;
         for (int i = 0; i < charList.Length; i++) {
             // Puts a comma before every third digit counted from the right. For example, 1234567
             // gives "1,234,567".
             if (i != 0 && i % 3 == 0) {
-                number_ = charList[charList.Length - 1 - i] + "," + number_;
+                numberString = charList[charList.Length - 1 - i] + "," + numberString;
             } else {
-                number_ = charList[charList.Length - 1 - i] + number_;
+                numberString = charList[charList.Length - 1 - i] + numberString;
             }
         }
-        return unicode + number_;
+        return head + numberString;
     }
 
     public static string DateTimeToString(System.DateTime dateTime) {
@@ -182,14 +181,14 @@ public static class CommonDefine {
     public static int RandomHit(double[] rates) {
         int bigNumber = 1000000;
         int number = RandomInt(1, bigNumber);
-        int dd = 0;
+        int cumulative = 0;
         for (int i = 0; i < rates.Length; i++) {
-            if (number <= rates[i] * bigNumber + dd) {
+            if (number <= rates[i] * bigNumber + cumulative) {
                 return i;
             }
             // The cumulative bound is truncated to int at each step, so fractional rates below
             // 1/1000000 are dropped.
-            dd = (int)(dd + rates[i] * bigNumber);
+            cumulative = (int)(cumulative + rates[i] * bigNumber);
         }
         return 0;
     }
@@ -233,12 +232,12 @@ public static class CommonDefine {
     }
 
     public static int GetTextLine(Text text) {
-        string textBeckup = text.text;
+        string textBackup = text.text;
         text.text = "";
         // Measures one line's height on empty text, then restores the text. The line count is the
         // full preferred height divided by that one-line height.
         float oneLineHeight = text.preferredHeight * text.lineSpacing;
-        text.text = textBeckup;
+        text.text = textBackup;
         return (int)(text.preferredHeight / oneLineHeight);
     }
 

@@ -151,10 +151,10 @@ public class CunDangPanel : BaseErJiPanel
             GameManager.gameManagerInsta.ShowPromptText("火锅店名字长度不能超过10个字符", true);
             return;
         }
-        string pbc = GameDatas.GetPingBiCi(cunDangNameInputField.text);
-        if (pbc!=string.Empty)
+        string pingBiCi = GameDatas.GetPingBiCi(cunDangNameInputField.text);
+        if (pingBiCi!=string.Empty)
         {
-            GameManager.gameManagerInsta.ShowPromptText("店铺名字不能包含" + pbc, true);
+            GameManager.gameManagerInsta.ShowPromptText("店铺名字不能包含" + pingBiCi, true);
             return;
         }
 

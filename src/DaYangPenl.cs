@@ -51,12 +51,12 @@ public class DaYangPenl : BaseErJiPanel
         bkGo.SetActive(false);
         yiPoChanFlgGo.SetActive(false);
 
-        string dingSunLv = "-";
+        string yongCanLv = "-";
         if (GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu != 0)
         {
             // Share of received customers who ate, as a percent: 30 of 40 gives 75. Shows "-" when
             // nobody was received, to avoid dividing by zero.
-            dingSunLv = CommonDefine.NumberToString(GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu / (double)GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu * 100);
+            yongCanLv = CommonDefine.NumberToString(GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu / (double)GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu * 100);
         }
 
         #region 今日数据
@@ -73,7 +73,7 @@ public class DaYangPenl : BaseErJiPanel
 
         double jinRiYingYeShouRu = GameDatas.dianPuJinRiData.jinRiCaiPinShouRu + GameDatas.dianPuJinRiData.jinRiYinPinShouRu;
         string color1 = "<color=#A62E14>";
-        jinRiShuJuText.text = "今日接待顾客："+ color1 + CommonDefine.NumberToString(GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu) + "</color>\r\n今日用餐顾客："+ color1 + CommonDefine.NumberToString(GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu) +"（"+ dingSunLv + "%）</color>\r\n今日营业收入："+ color1 + CommonDefine.NumberToString(jinRiYingYeShouRu) +"元</color>\r\n今日采购支出："+ color1 + CommonDefine.NumberToString(GameDatas.dianPuJinRiData.jinRiCaiGouZhiChu) +"元</color>\r\n宣传费用平摊："+ color1 + CommonDefine.NumberToString(xuanChuanFeiYong) +"元</color>";
+        jinRiShuJuText.text = "今日接待顾客："+ color1 + CommonDefine.NumberToString(GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu) + "</color>\r\n今日用餐顾客："+ color1 + CommonDefine.NumberToString(GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu) +"（"+ yongCanLv + "%）</color>\r\n今日营业收入："+ color1 + CommonDefine.NumberToString(jinRiYingYeShouRu) +"元</color>\r\n今日采购支出："+ color1 + CommonDefine.NumberToString(GameDatas.dianPuJinRiData.jinRiCaiGouZhiChu) +"元</color>\r\n宣传费用平摊："+ color1 + CommonDefine.NumberToString(xuanChuanFeiYong) +"元</color>";
         #endregion
 
         #region 绩效考核
@@ -107,12 +107,12 @@ public class DaYangPenl : BaseErJiPanel
             }
             caiPinLiRun += item.Value.GetJinRiXiaoShou() * item.Value.GetCaiPinLiRun();
         }
-        string pjmlr = "-";
+        string pingJunMaoLiRun = "-";
         if (GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu != 0)
         {
-            pjmlr = CommonDefine.NumberToString(caiPinLiRun / GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu);
+            pingJunMaoLiRun = CommonDefine.NumberToString(caiPinLiRun / GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu);
         }
-        riCunLiRunText.text = "平均毛利润："+ color1 + pjmlr +"元/客流量</color>";
+        riCunLiRunText.text = "平均毛利润："+ color1 + pingJunMaoLiRun +"元/客流量</color>";
 
         // Net profit = revenue − purchases − daily campaign share − bill total (index 4). It is
         // kept in jinRiCunLiRun so paying reuses the exact figure that was shown.

@@ -41,7 +41,7 @@ public class DianPuYingYeJiLuData {
     public long zongZhiChu;
 
     /// <summary>
-    /// Fields are comma-joined with a trailing comma. PraseDataString must read them in this same
+    /// Fields are comma-joined with a trailing comma. ParseDataString must read them in this same
     /// order.
     /// </summary>
     public string GetSaveString() {
@@ -79,7 +79,7 @@ public class DianPuYingYeJiLuData {
         return s.ToString();
     }
 
-    public void PraseDataString(string dataString) {
+    public void ParseDataString(string dataString) {
         // The trailing comma makes one extra empty entry, which is ignored. A missing or bad field
         // throws.
         string[] datas = dataString.Split(CommonDefine.splitChar);

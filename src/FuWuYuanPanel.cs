@@ -109,16 +109,16 @@ public class FuWuYuanPanel : BaseErJiPanel
 
     void RefreshYuanGongJingYan()
     {
-        double dcsd = 0;
-        double qjsd = 0;
+        double zongDianCanSuDu = 0;
+        double zongQingJieSuDu = 0;
         foreach (FuWuYuan item in GameDatas.fuWuYuans)
         {
             // Each waiter's value is treated as minutes per table, so rates add as reciprocals: 2
             // and 4 minutes give 0.75 tables/min, shown as 45 per hour.
-            dcsd += 1.0f / item.GetDianCanXiaoLv();
-            qjsd += 1.0f / item.GetQingJieXiaoLv();
+            zongDianCanSuDu += 1.0f / item.GetDianCanXiaoLv();
+            zongQingJieSuDu += 1.0f / item.GetQingJieXiaoLv();
         }
-        suDuText.text = "点餐速度：" + CommonDefine.NumberToString(dcsd*60) + "桌/小时    清洁速度：" + CommonDefine.NumberToString(qjsd * 60) + "桌/小时";
+        suDuText.text = "点餐速度：" + CommonDefine.NumberToString(zongDianCanSuDu*60) + "桌/小时    清洁速度：" + CommonDefine.NumberToString(zongQingJieSuDu * 60) + "桌/小时";
     }
 
     public override void OnCloseButtonClick()

@@ -512,19 +512,19 @@ public class GameDatas
         string[] allLines = (Resources.Load("GameDatas/CaiPinDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
             string[] values = allLines[i].Split(new char[] { ',' });
 
             CaiPin caiPin = new CaiPin();
-            caiPin.caiPinId = int.Parse(values[kuoHaoFeiHaoCount++]);
-            caiPin.caiPinName= values[kuoHaoFeiHaoCount++];
-            caiPin.jieSuoJinE = int.Parse(values[kuoHaoFeiHaoCount++]);
-            caiPin.jieSuoRenQi = int.Parse(values[kuoHaoFeiHaoCount++]);
-            caiPin.zengYiType = (enZengYiType)(byte)int.Parse(values[kuoHaoFeiHaoCount++]);
-            caiPin.zengYiValue = int.Parse(values[kuoHaoFeiHaoCount++]);
-            for (int j = kuoHaoFeiHaoCount; j < values.Length; j++)
+            caiPin.caiPinId = int.Parse(values[valuesCount++]);
+            caiPin.caiPinName= values[valuesCount++];
+            caiPin.jieSuoJinE = int.Parse(values[valuesCount++]);
+            caiPin.jieSuoRenQi = int.Parse(values[valuesCount++]);
+            caiPin.zengYiType = (enZengYiType)(byte)int.Parse(values[valuesCount++]);
+            caiPin.zengYiValue = int.Parse(values[valuesCount++]);
+            for (int j = valuesCount; j < values.Length; j++)
             {
-                int dengJi = int.Parse(values[kuoHaoFeiHaoCount++]);
+                int dengJi = int.Parse(values[valuesCount++]);
                 if (dengJi != -1)
                     caiPin.mingRenGuangLinDengJiList.Add(dengJi);
             }
@@ -539,14 +539,14 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/ShiCaiDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
             string[] values = allLines[i].Split(new char[] { ',' });
 
             ShiCai shiCai = new ShiCai();
-            shiCai.shiCaiId = int.Parse(values[kuoHaoFeiHaoCount++]);
-            shiCai.shiCaiName = values[kuoHaoFeiHaoCount++];
-            shiCai.caiGouDanJia = double.Parse(values[kuoHaoFeiHaoCount++]);
-            shiCai.baoZhiQi = int.Parse(values[kuoHaoFeiHaoCount++]);
+            shiCai.shiCaiId = int.Parse(values[valuesCount++]);
+            shiCai.shiCaiName = values[valuesCount++];
+            shiCai.caiGouDanJia = double.Parse(values[valuesCount++]);
+            shiCai.baoZhiQi = int.Parse(values[valuesCount++]);
             shiCaiDatas.Add(shiCai.shiCaiId, shiCai);
         }
 
@@ -556,12 +556,12 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/CaiPin_ShiCaiDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
             string[] values = allLines[i].Split(new char[] { ',' });
 
-            int caiPinId = int.Parse(values[kuoHaoFeiHaoCount++]);
-            int shiCaiId = int.Parse(values[kuoHaoFeiHaoCount++]);
-            int shuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
+            int caiPinId = int.Parse(values[valuesCount++]);
+            int shiCaiId = int.Parse(values[valuesCount++]);
+            int shuLiang = int.Parse(values[valuesCount++]);
 
             caiPinDatas[caiPinId].shiCaiId = shiCaiId;
             caiPinDatas[caiPinId].needShuLiang = shuLiang;
@@ -575,23 +575,23 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/DianPuDengJiDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
             string[] values = allLines[i].Split(new char[] { ',' });
 
             DianPuDengJiData dianPuDengJiData = new DianPuDengJiData();
-            dianPuDengJiData.dengJi = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.dengJiString = values[kuoHaoFeiHaoCount++];
-            dianPuDengJiData.needJieSuoCaiPinShuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.needMaxCaiPinDengJi = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.maxCaiPinDengJiShuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.dianPuZhuoZiShuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.riJunLiRun = double.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.lianSuoDianShuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.jiChuKeLiuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.jiChuYongCanXiaoLv = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.maxDianCanShuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.jiChuPaiDuiRenShuShangXian = int.Parse(values[kuoHaoFeiHaoCount++]);
-            dianPuDengJiData.manJiGuoDiShuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
+            dianPuDengJiData.dengJi = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.dengJiString = values[valuesCount++];
+            dianPuDengJiData.needJieSuoCaiPinShuLiang = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.needMaxCaiPinDengJi = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.maxCaiPinDengJiShuLiang = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.dianPuZhuoZiShuLiang = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.riJunLiRun = double.Parse(values[valuesCount++]);
+            dianPuDengJiData.lianSuoDianShuLiang = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.jiChuKeLiuLiang = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.jiChuYongCanXiaoLv = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.maxDianCanShuLiang = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.jiChuPaiDuiRenShuShangXian = int.Parse(values[valuesCount++]);
+            dianPuDengJiData.manJiGuoDiShuLiang = int.Parse(values[valuesCount++]);
 
 
             dianPuDengJiDatas.Add(dianPuDengJiData.dengJi, dianPuDengJiData);
@@ -605,17 +605,17 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/XuanChuanDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
             string[] values = allLines[i].Split(new char[] { ',' });
 
             XuanChuanData xuanChuanData = new XuanChuanData();
-            xuanChuanData.xuanChuanType = (enXuanChuanType)(byte)int.Parse(values[kuoHaoFeiHaoCount++]);
-            xuanChuanData.jieSuoRenQi = int.Parse(values[kuoHaoFeiHaoCount++]);
-            xuanChuanData.huaFei = int.Parse(values[kuoHaoFeiHaoCount++]);
-            xuanChuanData.chiXuShiJian = int.Parse(values[kuoHaoFeiHaoCount++]);
-            xuanChuanData.jianGeShiJian = int.Parse(values[kuoHaoFeiHaoCount++]);
-            xuanChuanData.xinZengGuKeShu = int.Parse(values[kuoHaoFeiHaoCount++]);
-            xuanChuanData.sumXuanChuanJiBie = int.Parse(values[kuoHaoFeiHaoCount++]);
+            xuanChuanData.xuanChuanType = (enXuanChuanType)(byte)int.Parse(values[valuesCount++]);
+            xuanChuanData.jieSuoRenQi = int.Parse(values[valuesCount++]);
+            xuanChuanData.huaFei = int.Parse(values[valuesCount++]);
+            xuanChuanData.chiXuShiJian = int.Parse(values[valuesCount++]);
+            xuanChuanData.jianGeShiJian = int.Parse(values[valuesCount++]);
+            xuanChuanData.xinZengGuKeShu = int.Parse(values[valuesCount++]);
+            xuanChuanData.sumXuanChuanJiBie = int.Parse(values[valuesCount++]);
 
 
             xuanChuanDatas.Add(xuanChuanData.xuanChuanType, xuanChuanData);
@@ -649,15 +649,15 @@ public class GameDatas
         int fangChanId = 0;
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
             FangChanData fangChanData = new FangChanData();
             fangChanData.fangChanId = fangChanId++;
             string[] values = allLines[i].Split(new char[] { ',' });
-            fangChanData.zhuangXiuHuaFei = double.Parse(values[kuoHaoFeiHaoCount++]);
-            fangChanData.riZuJin = double.Parse(values[kuoHaoFeiHaoCount++]);
-            fangChanData.guaPaiJiaGe = double.Parse(values[kuoHaoFeiHaoCount++]);
-            fangChanData.gouMaiHouAddLianSuoDian = int.Parse(values[kuoHaoFeiHaoCount++]);
-            fangChanData.lianSuoDianShouYiBiLi = double.Parse(values[kuoHaoFeiHaoCount++])/100f;
+            fangChanData.zhuangXiuHuaFei = double.Parse(values[valuesCount++]);
+            fangChanData.riZuJin = double.Parse(values[valuesCount++]);
+            fangChanData.guaPaiJiaGe = double.Parse(values[valuesCount++]);
+            fangChanData.gouMaiHouAddLianSuoDian = int.Parse(values[valuesCount++]);
+            fangChanData.lianSuoDianShouYiBiLi = double.Parse(values[valuesCount++])/100f;
 
             fangChanDatas.Add(fangChanData.fangChanId, fangChanData);
 
@@ -670,20 +670,20 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/KeJiDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
 
             KeJiData keJiData = new KeJiData();
             string[] values = allLines[i].Split(new char[] { ',' });
 
-            keJiData.keJiDengJi = int.Parse(values[kuoHaoFeiHaoCount++]);
-            keJiData.jiHuoHuaFei.Add(enKeJiType.DianCanJiaSu, double.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoHuaFei.Add(enKeJiType.CaiPinChuLiJiaXiao, double.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoHuaFei.Add(enKeJiType.YongCanJiaXiao, double.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoHuaFei.Add(enKeJiType.QingJieJiaXiao, double.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.DianCanJiaSu, int.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.CaiPinChuLiJiaXiao, int.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.YongCanJiaXiao, int.Parse(values[kuoHaoFeiHaoCount++]));
-            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.QingJieJiaXiao, int.Parse(values[kuoHaoFeiHaoCount++]));
+            keJiData.keJiDengJi = int.Parse(values[valuesCount++]);
+            keJiData.jiHuoHuaFei.Add(enKeJiType.DianCanJiaSu, double.Parse(values[valuesCount++]));
+            keJiData.jiHuoHuaFei.Add(enKeJiType.CaiPinChuLiJiaXiao, double.Parse(values[valuesCount++]));
+            keJiData.jiHuoHuaFei.Add(enKeJiType.YongCanJiaXiao, double.Parse(values[valuesCount++]));
+            keJiData.jiHuoHuaFei.Add(enKeJiType.QingJieJiaXiao, double.Parse(values[valuesCount++]));
+            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.DianCanJiaSu, int.Parse(values[valuesCount++]));
+            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.CaiPinChuLiJiaXiao, int.Parse(values[valuesCount++]));
+            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.YongCanJiaXiao, int.Parse(values[valuesCount++]));
+            keJiData.jiHuoZengJiaXiaoLv.Add(enKeJiType.QingJieJiaXiao, int.Parse(values[valuesCount++]));
 
 
             keJiDatas.Add(keJiData.keJiDengJi, keJiData);
@@ -697,15 +697,15 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/GuoDiDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
 
             GuoDiData guoDiData = new GuoDiData();
             string[] values = allLines[i].Split(new char[] { ',' });
 
-            guoDiData.guoDiId = int.Parse(values[kuoHaoFeiHaoCount++]);
-            guoDiData.guoDiName = values[kuoHaoFeiHaoCount++];
-            guoDiData.xiaoHaoRenQi = int.Parse(values[kuoHaoFeiHaoCount++]);
-            guoDiData.guoDiImageId = int.Parse(values[kuoHaoFeiHaoCount++]);
+            guoDiData.guoDiId = int.Parse(values[valuesCount++]);
+            guoDiData.guoDiName = values[valuesCount++];
+            guoDiData.xiaoHaoRenQi = int.Parse(values[valuesCount++]);
+            guoDiData.guoDiImageId = int.Parse(values[valuesCount++]);
 
             guoDiDatas.Add(guoDiData.guoDiId, guoDiData);
 
@@ -719,15 +719,15 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/YinPinDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
 
             YinPinData yinPinData = new YinPinData();
             string[] values = allLines[i].Split(new char[] { ',' });
 
-            yinPinData.yinPinId = int.Parse(values[kuoHaoFeiHaoCount++]);
-            yinPinData.yinPinName = values[kuoHaoFeiHaoCount++];
-            yinPinData.xiaoHaoZiJin = int.Parse(values[kuoHaoFeiHaoCount++]);
-            yinPinData.imageId = int.Parse(values[kuoHaoFeiHaoCount++]);
+            yinPinData.yinPinId = int.Parse(values[valuesCount++]);
+            yinPinData.yinPinName = values[valuesCount++];
+            yinPinData.xiaoHaoZiJin = int.Parse(values[valuesCount++]);
+            yinPinData.imageId = int.Parse(values[valuesCount++]);
 
             yinPinDatas.Add(yinPinData.yinPinId, yinPinData);
 
@@ -741,15 +741,15 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/JiangLiaoDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
 
             JiangLiaoData jiangLiaoData = new JiangLiaoData();
             string[] values = allLines[i].Split(new char[] { ',' });
 
-            jiangLiaoData.jiangLiaoId = int.Parse(values[kuoHaoFeiHaoCount++]);
-            jiangLiaoData.jiangLiaoName = values[kuoHaoFeiHaoCount++];
-            jiangLiaoData.xiaoHaoZiJin = int.Parse(values[kuoHaoFeiHaoCount++]);
-            jiangLiaoData.pingJunMeiTianZuiXiaoKeLiuLiang = int.Parse(values[kuoHaoFeiHaoCount++]);
+            jiangLiaoData.jiangLiaoId = int.Parse(values[valuesCount++]);
+            jiangLiaoData.jiangLiaoName = values[valuesCount++];
+            jiangLiaoData.xiaoHaoZiJin = int.Parse(values[valuesCount++]);
+            jiangLiaoData.pingJunMeiTianZuiXiaoKeLiuLiang = int.Parse(values[valuesCount++]);
 
             jiangLiaoDatas.Add(jiangLiaoData.jiangLiaoId, jiangLiaoData);
 
@@ -762,12 +762,12 @@ public class GameDatas
         allLines = (Resources.Load("GameDatas/JieJiaRiDatas") as TextAsset).text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
         for (int i = 0; i < allLines.Length; i++)
         {
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
             JieJiaRiData jieJiaRiData = new JieJiaRiData();
             string[] values = allLines[i].Split(new char[] { ',' });
-            jieJiaRiData.jieJiaRiDateTime = DateTime.Parse(values[kuoHaoFeiHaoCount++]);
-            jieJiaRiData.jieJiaRiName = values[kuoHaoFeiHaoCount++];
-            jieJiaRiData.fangJiaTianShu = int.Parse(values[kuoHaoFeiHaoCount++]);
+            jieJiaRiData.jieJiaRiDateTime = DateTime.Parse(values[valuesCount++]);
+            jieJiaRiData.jieJiaRiName = values[valuesCount++];
+            jieJiaRiData.fangJiaTianShu = int.Parse(values[valuesCount++]);
 
             jieJiaRiDataList.Add(jieJiaRiData);
 
@@ -1239,10 +1239,10 @@ public class GameDatas
             saveString.Append(zhuoZi.zhuoZiStatus.ToString());
             saveString.Append(',');
             saveString.Append(zhuoZi.statusYiChiXuShiJian.ToString());
-            foreach (var item2 in zhuoZi.dianCanCaiPinList)
+            foreach (var caiPinId in zhuoZi.dianCanCaiPinList)
             {
                 saveString.Append(',');
-                saveString.Append(item2.ToString());
+                saveString.Append(caiPinId.ToString());
             }
             saveKeyBuilder.Clear();
             saveKeyBuilder.Append(saveKeys.zhuoZiDatasKey);
@@ -1417,11 +1417,11 @@ public class GameDatas
         foreach (var item in PlayerPrefs.GetString(saveKeys.caiPinXiaoShouJiLuKey).Split(new string[] { "\r\n" }, StringSplitOptions.None))
         {
 
-            int kuoHaoFeiHaoCount = 0;
+            int valuesCount = 0;
             string[] values = item.Split(new char[] { ',' });
-            string dayString = values[kuoHaoFeiHaoCount++];
+            string dayString = values[valuesCount++];
             Dictionary<int, int> caiPinXiaoLiangs = new Dictionary<int, int>();
-            for (int i = kuoHaoFeiHaoCount; i < values.Length; i += 2)
+            for (int i = valuesCount; i < values.Length; i += 2)
             {
                 int caiPinId = int.Parse(values[i]);
                 int caiPinXiaoLiang = int.Parse(values[i + 1]);
@@ -1440,12 +1440,12 @@ public class GameDatas
             if (saveString.Length != 0)
                 saveString.Append("\r\n");
             saveString.Append(item.Key);
-            foreach (var item2 in item.Value)
+            foreach (var caiPinXiaoLiang in item.Value)
             {
                 saveString.Append(',');
-                saveString.Append(item2.Key.ToString());
+                saveString.Append(caiPinXiaoLiang.Key.ToString());
                 saveString.Append(',');
-                saveString.Append(item2.Value.ToString());
+                saveString.Append(caiPinXiaoLiang.Value.ToString());
             }
         }
         if (saveString.Length == 0)
@@ -2142,22 +2142,22 @@ public class GameDatas
             foreach (var item in PlayerPrefs.GetString(saveKeys.dianPuShengJiJiLuKey).Split(new string[] { "\r\n" }, StringSplitOptions.None))
             {
                 string[] values = item.Split(new char[] { ',' });
-                int kuoHaoFeiHaoCount = 0;
+                int valuesCount = 0;
                 DianPuShengJiJiLuData dianPuShengJiJiLuData = new DianPuShengJiJiLuData();
-                dianPuShengJiJiLuData.dianPuDengJi = int.Parse(values[kuoHaoFeiHaoCount++]);
-                dianPuShengJiJiLuData.jingShengShiJian = DateTime.Parse(values[kuoHaoFeiHaoCount++]);
-                dianPuShengJiJiLuData.currentDianPuZiJin = long.Parse(values[kuoHaoFeiHaoCount++]);
-                dianPuShengJiJiLuData.currentDianPuRenQi = long.Parse(values[kuoHaoFeiHaoCount++]);
-                dianPuShengJiJiLuData.isUpload = bool.Parse(values[kuoHaoFeiHaoCount++]);
-                StringBuilder saveString = new StringBuilder();
-                for (int i = kuoHaoFeiHaoCount; i < values.Length; i++)
+                dianPuShengJiJiLuData.dianPuDengJi = int.Parse(values[valuesCount++]);
+                dianPuShengJiJiLuData.jingShengShiJian = DateTime.Parse(values[valuesCount++]);
+                dianPuShengJiJiLuData.currentDianPuZiJin = long.Parse(values[valuesCount++]);
+                dianPuShengJiJiLuData.currentDianPuRenQi = long.Parse(values[valuesCount++]);
+                dianPuShengJiJiLuData.isUpload = bool.Parse(values[valuesCount++]);
+                StringBuilder yingYeJiLuString = new StringBuilder();
+                for (int i = valuesCount; i < values.Length; i++)
                 {
-                    if (saveString.Length != 0)
+                    if (yingYeJiLuString.Length != 0)
 
-                        saveString.Append(",");
-                    saveString.Append(values[i]);
+                        yingYeJiLuString.Append(",");
+                    yingYeJiLuString.Append(values[i]);
                 }
-                dianPuShengJiJiLuData.dianPuYingYeJiLuData.PraseDataString(saveString.ToString());
+                dianPuShengJiJiLuData.dianPuYingYeJiLuData.ParseDataString(yingYeJiLuString.ToString());
 
                 dianPuShengJiJiLuDatas.Add(dianPuShengJiJiLuData.dianPuDengJi, dianPuShengJiJiLuData);
             }
@@ -2210,7 +2210,7 @@ public class GameDatas
         dianPuYingYeJiLuData = new DianPuYingYeJiLuData();
         if (!PlayerPrefs.HasKey(saveKeys.yingYeJiLuKey))
             return;
-        dianPuYingYeJiLuData.PraseDataString(PlayerPrefs.GetString(saveKeys.yingYeJiLuKey));
+        dianPuYingYeJiLuData.ParseDataString(PlayerPrefs.GetString(saveKeys.yingYeJiLuKey));
 
     }
 
@@ -2517,16 +2517,16 @@ public class GameDatas
     {
         foreach (var item in pingBiCiList)
         {
-            bool isPingBuCi = true;
+            bool isPingBiCi = true;
             foreach (char ch in item.ToCharArray())
             {
                 if (!checkString.Contains(ch.ToString()))
                 {
-                    isPingBuCi = false;
+                    isPingBiCi = false;
                     break;
                 }
             }
-            if (isPingBuCi)
+            if (isPingBiCi)
                 return item;
         }
         return string.Empty;

@@ -196,12 +196,12 @@ public class GameManager : MonoBehaviour
     /// Loan repaid over 7 days starting tomorrow, with 20% total interest. Example: 7000 gives 1000
     /// principal plus 200 interest per day.
     /// </summary>
-    public void ShowDaiKuanSelect(double daiKuanJingE, DoDaiKuanOver doDaiKuanOver){
+    public void ShowDaiKuanSelect(double daiKuanJinE, DoDaiKuanOver doDaiKuanOver){
         double currentYiDaiKuanJinE = RoleController.GetShengYuDaiKuanBenJin();
-        string tip = "资金不足，可向银行贷款" + CommonDefine.NumberToString(daiKuanJingE) + "元完成本次操作，贷款资金分"
+        string tip = "资金不足，可向银行贷款" + CommonDefine.NumberToString(daiKuanJinE) + "元完成本次操作，贷款资金分"
                      + 7 + "天偿还（从明天开始），" +
-                     "每天偿还" + CommonDefine.NumberToString(daiKuanJingE / 7) +
-                     "元本金+" + CommonDefine.NumberToString(daiKuanJingE * 0.2f / 7) +
+                     "每天偿还" + CommonDefine.NumberToString(daiKuanJinE / 7) +
+                     "元本金+" + CommonDefine.NumberToString(daiKuanJinE * 0.2f / 7) +
                      "元利息<可贷款总额与店铺等级和利润相关，当前可贷款总额为" + CommonDefine.NumberToString(RoleController.GetDaiKuanShangXian()) +
                      "元，已贷款" + CommonDefine.NumberToString(currentYiDaiKuanJinE) +
                      "元，特别注意：若贷款后资金仍无法支付每日费用，则店铺宣布倒闭>\r\n是否确认贷款？";
@@ -214,7 +214,7 @@ public class GameManager : MonoBehaviour
                 
                 // The limit is checked only on confirm; if it fails the callback still gets false,
                 // so callers can stop.
-                if (daiKuanJingE > RoleController.GetDaiKuanShangXian() - currentYiDaiKuanJinE){
+                if (daiKuanJinE > RoleController.GetDaiKuanShangXian() - currentYiDaiKuanJinE){
                     doDaiKuanOver?.Invoke(false);
                     ShowPromptText("信用额度不足，贷款失败");
                     return;
@@ -224,16 +224,16 @@ public class GameManager : MonoBehaviour
                 var nextDayDateTime = nowDateTime.AddDays(1);
                 // Loans taken on the same day are merged under tomorrow's date.
                 if (GameDatas.daiKuanDatas.ContainsKey(nextDayDateTime)){
-                    GameDatas.daiKuanDatas[nextDayDateTime] += daiKuanJingE;
+                    GameDatas.daiKuanDatas[nextDayDateTime] += daiKuanJinE;
                 }
                 else{
-                    GameDatas.daiKuanDatas.Add(nextDayDateTime, daiKuanJingE);
+                    GameDatas.daiKuanDatas.Add(nextDayDateTime, daiKuanJinE);
                 }
 
                 GameDatas.SaveDaiKuanDatas();
-                RoleController.DoZiJinBianHua(daiKuanJingE);
+                RoleController.DoZiJinBianHua(daiKuanJinE);
                 doDaiKuanOver?.Invoke(true);
-                GameDatas.dianPuYingYeJiLuData.daiKuanShouRu += (long)Math.Ceiling(daiKuanJingE);
+                GameDatas.dianPuYingYeJiLuData.daiKuanShouRu += (long)Math.Ceiling(daiKuanJinE);
             }, true);
     }
 

@@ -67,7 +67,7 @@ public class GuanLiPanel : BaseErJiPanel
     /// </summary>
     public bool RefreshKeYongFlg()
     {
-        bool isHaveKeyYong = false;
+        bool isHaveKeYong = false;
 
         chuShiKeYongFlg.SetActive(false);
         fuWuYuanKeYongFlg.SetActive(false);
@@ -80,7 +80,7 @@ public class GuanLiPanel : BaseErJiPanel
                 continue;
             }
             shiCaiKeYongFlg.SetActive(true);
-            isHaveKeyYong = true;
+            isHaveKeYong = true;
             break;
         }
         guDingZiChanKeYongFlg.SetActive(false);
@@ -96,7 +96,7 @@ public class GuanLiPanel : BaseErJiPanel
                 continue;
             }
             guDingZiChanKeYongFlg.SetActive(true);
-            isHaveKeyYong = true;
+            isHaveKeYong = true;
             break;
         }
         lianSuoJiaMengKeYongFlg.SetActive(false);
@@ -106,7 +106,7 @@ public class GuanLiPanel : BaseErJiPanel
         if (lianSuoFangChanData != null && lianSuoFangChanData.IsShowTouZiLianSuoKeYong())
         {
             lianSuoJiaMengKeYongFlg.SetActive(true);
-            isHaveKeyYong = true;
+            isHaveKeYong = true;
         }
         else
         {
@@ -117,10 +117,10 @@ public class GuanLiPanel : BaseErJiPanel
                     continue;
                 }
                 lianSuoJiaMengKeYongFlg.SetActive(true);
-                isHaveKeyYong = true;
+                isHaveKeYong = true;
                 break;
             }
         }
-        return isHaveKeyYong;
+        return isHaveKeYong;
     }
 }

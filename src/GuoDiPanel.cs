@@ -71,9 +71,9 @@ public class GuoDiPanel : BaseErJiPanel
 
             {
                 int itemCount = this.guoDiItemList.Count;
-                int cloumnCount = this.grid.constraintCount;
+                int columnCount = this.grid.constraintCount;
                 // Ceiling division, e.g. 7 items in 3 columns gives 3 rows.
-                rowCount = (itemCount + cloumnCount - 1) / cloumnCount;
+                rowCount = (itemCount + columnCount - 1) / columnCount;
             }
            
 
@@ -93,11 +93,11 @@ public class GuoDiPanel : BaseErJiPanel
     public void RefreshJiChuKeLiuLiang()
     {
         // The flow bonus is the sum of every entry's level, shown per day.
-        int huoDongKeLiuLiangZengJiaBai = 0;
+        int guoDiKeLiuLiang = 0;
         foreach (var _gd in GameDatas.guoDiDatas)
         {
-            huoDongKeLiuLiangZengJiaBai = huoDongKeLiuLiangZengJiaBai + _gd.Value.guoDiDengJi;
+            guoDiKeLiuLiang = guoDiKeLiuLiang + _gd.Value.guoDiDengJi;
         }
-        this.keLiuLiangText.text = "+" + CommonDefine.NumberToString((long)huoDongKeLiuLiangZengJiaBai) + "/天";
+        this.keLiuLiangText.text = "+" + CommonDefine.NumberToString((long)guoDiKeLiuLiang) + "/天";
     }
 }

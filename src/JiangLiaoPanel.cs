@@ -49,9 +49,9 @@ public class JiangLiaoPanel : BaseErJiPanel
 
         {
             int itemCount = this.jiangLiaoItemList.Count;
-            int cloumnCount = this.grid.constraintCount;
+            int columnCount = this.grid.constraintCount;
             // Ceiling division, e.g. 5 sauces in 4 columns gives 2 rows.
-            rowCount = (itemCount + cloumnCount - 1) / cloumnCount;
+            rowCount = (itemCount + columnCount - 1) / columnCount;
         }
 
 

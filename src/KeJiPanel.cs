@@ -31,8 +31,8 @@ public class KeJiPanel : BaseErJiPanel
         {
             // Integer division first: 25 entries give 25/10*4 = 8 items. Any remainder under 10
             // adds no item.
-            int loopNUmer = GameDatas.keJiDatas.Count / 10 * 4;
-            for (int i = 0; i < loopNUmer; i++)
+            int keJiItemCount = GameDatas.keJiDatas.Count / 10 * 4;
+            for (int i = 0; i < keJiItemCount; i++)
             {
                 PreKeJiItem preKeJiItem = Instantiate(this.preKeJiItemGo, this.grid.transform).GetComponent<PreKeJiItem>();
                 // The item gets its slot index, not a research id from the data.
@@ -52,28 +52,28 @@ public class KeJiPanel : BaseErJiPanel
 
 
         //计算科技加成
-        int dscy = 0;
-        int dsxy = 0;
-        int tcy = 0;
-        int qjy = 0;
+        int dianCanXiaoLv = 0;
+        int chuCaiXiaoLv = 0;
+        int yongCanXiaoLv = 0;
+        int qingJieXiaoLv = 0;
         if (GameDatas.keJis.ContainsKey(enKeJiType.DianCanJiaSu))
         {
-            dscy = GameDatas.keJiDatas[GameDatas.keJis[enKeJiType.DianCanJiaSu]].jiHuoZengJiaXiaoLv[enKeJiType.DianCanJiaSu];
+            dianCanXiaoLv = GameDatas.keJiDatas[GameDatas.keJis[enKeJiType.DianCanJiaSu]].jiHuoZengJiaXiaoLv[enKeJiType.DianCanJiaSu];
         }
         if (GameDatas.keJis.ContainsKey(enKeJiType.CaiPinChuLiJiaXiao))
         {
-            dsxy = GameDatas.keJiDatas[GameDatas.keJis[enKeJiType.CaiPinChuLiJiaXiao]].jiHuoZengJiaXiaoLv[enKeJiType.CaiPinChuLiJiaXiao];
+            chuCaiXiaoLv = GameDatas.keJiDatas[GameDatas.keJis[enKeJiType.CaiPinChuLiJiaXiao]].jiHuoZengJiaXiaoLv[enKeJiType.CaiPinChuLiJiaXiao];
         }
         if (GameDatas.keJis.ContainsKey(enKeJiType.YongCanJiaXiao))
         {
-            tcy = GameDatas.keJiDatas[GameDatas.keJis[enKeJiType.YongCanJiaXiao]].jiHuoZengJiaXiaoLv[enKeJiType.YongCanJiaXiao];
+            yongCanXiaoLv = GameDatas.keJiDatas[GameDatas.keJis[enKeJiType.YongCanJiaXiao]].jiHuoZengJiaXiaoLv[enKeJiType.YongCanJiaXiao];
         }
         if (GameDatas.keJis.ContainsKey(enKeJiType.QingJieJiaXiao))
         {
-            qjy = GameDatas.keJiDatas[GameDatas.keJis[enKeJiType.QingJieJiaXiao]].jiHuoZengJiaXiaoLv[enKeJiType.QingJieJiaXiao];
+            qingJieXiaoLv = GameDatas.keJiDatas[GameDatas.keJis[enKeJiType.QingJieJiaXiao]].jiHuoZengJiaXiaoLv[enKeJiType.QingJieJiaXiao];
         }
         
 
-        this.keJiJiaChengText.text = "当前科技加成：\r\n点餐效率+" + CommonDefine.NumberToString((long)dscy) + "、出菜效率+" + CommonDefine.NumberToString((long)dsxy) + "\r\n用餐效率+" + CommonDefine.NumberToString((long)tcy) + "、清洁效率+" + CommonDefine.NumberToString((long)qjy);
+        this.keJiJiaChengText.text = "当前科技加成：\r\n点餐效率+" + CommonDefine.NumberToString((long)dianCanXiaoLv) + "、出菜效率+" + CommonDefine.NumberToString((long)chuCaiXiaoLv) + "\r\n用餐效率+" + CommonDefine.NumberToString((long)yongCanXiaoLv) + "、清洁效率+" + CommonDefine.NumberToString((long)qingJieXiaoLv);
     }
 }

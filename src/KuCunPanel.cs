@@ -51,9 +51,9 @@ public class KuCunPanel : BaseErJiPanel
         }
         this.kuCunShiCaiItemList.Clear();
 
-        foreach (GameObject _t in this.taiZiGoList)
+        foreach (GameObject taiZiGo in this.taiZiGoList)
         {
-            Destroy(_t);
+            Destroy(taiZiGo);
         }
         this.taiZiGoList.Clear();
 
@@ -93,8 +93,8 @@ public class KuCunPanel : BaseErJiPanel
             // Counted from GameDatas.shiCaiKuCuns; this equals the item count because one item is
             // made per entry.
             int itemCount = GameDatas.shiCaiKuCuns.Count;
-            int cloumnCount = this.shiCaiGrid.constraintCount;
-            rowCount = (itemCount + cloumnCount - 1) / cloumnCount;
+            int columnCount = this.shiCaiGrid.constraintCount;
+            rowCount = (itemCount + columnCount - 1) / columnCount;
         }
 
 
@@ -110,8 +110,8 @@ public class KuCunPanel : BaseErJiPanel
         // One shelf row per ingredient row, so both grids have the same number of rows.
         for (int i = 0; i < rowCount; i++)
         {
-            GameObject ddd = Instantiate(preKuCunTaiZiItemGo, this.taiZiGrid.transform);
-            this.taiZiGoList.Add(ddd);
+            GameObject taiZiGo = Instantiate(preKuCunTaiZiItemGo, this.taiZiGrid.transform);
+            this.taiZiGoList.Add(taiZiGo);
         }
     }
 
@@ -193,14 +193,13 @@ public class KuCunPanel : BaseErJiPanel
             GameManager.gameManagerInsta.ShowPromptText("当前无过期食材",true);
         }
         else {
-            // Despite the name, this adds up the expired amounts in grams, for the kilogram figure
-            // in the prompt.
-            int baoZhiQiZongShu = 0;
+            // Adds up the expired amounts in grams, for the kilogram figure in the prompt.
+            int guoQiZongShuLiang = 0;
             foreach (var pair in guoQiShiCais)
             {
-                baoZhiQiZongShu = baoZhiQiZongShu + pair.Value;
+                guoQiZongShuLiang = guoQiZongShuLiang + pair.Value;
             }
-            GameManager.gameManagerInsta.selectPanel.ShowPanel("是否立即丢弃已过期的【" + GameDatas.shiCaiDatas[this.xiangQingKuCunShiCai.shiCaiId].shiCaiName + "】x" + CommonDefine.NumberToString((double)(baoZhiQiZongShu / 1000.0f)) + "KG", "取  消", "丢  弃", delegate (int index) {
+            GameManager.gameManagerInsta.selectPanel.ShowPanel("是否立即丢弃已过期的【" + GameDatas.shiCaiDatas[this.xiangQingKuCunShiCai.shiCaiId].shiCaiName + "】x" + CommonDefine.NumberToString((double)(guoQiZongShuLiang / 1000.0f)) + "KG", "取  消", "丢  弃", delegate (int index) {
                 // Button 0 is cancel, and cancelling changes nothing.
                 if (index == 0)
                 {

@@ -86,11 +86,11 @@ public class KuCunShiCai {
 
 	//获取该蔬菜总库存量
 	public int GetKuCunShuLiang(){
-		int i=0;
+		int zongShuLiang=0;
 		foreach (var item in shiCaiDatas) {
-			i += item.Value;
+			zongShuLiang += item.Value;
 		}
-		return i;
+		return zongShuLiang;
 	}
 
 	//获取日期最小的蔬菜的保质期

@@ -52,8 +52,8 @@ public class LianSuoJiaMengPanel : BaseErJiPanel
             // One extra cell is counted for the add button, e.g. 3 branches in 2 columns need 2
             // rows.
             int itemCount = this.lanSuoItemList.Count + 1;
-            int cloumnCount = this.grid.constraintCount;
-            rowCount = (itemCount + cloumnCount - 1) / cloumnCount;
+            int columnCount = this.grid.constraintCount;
+            rowCount = (itemCount + columnCount - 1) / columnCount;
         }
 
 

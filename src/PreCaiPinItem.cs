@@ -99,7 +99,7 @@ public class PreCaiPinItem : MonoBehaviour
                 return;
             }
 
-            int gaiGinHuaFei = caiPin.GetGaiJinHuaFei();
+            int gaiJinHuaFei = caiPin.GetGaiJinHuaFei();
 
             // The level is raised temporarily to read the next-level price and lowered again right
             // away. The lines that follow then read current-level values.
@@ -107,9 +107,9 @@ public class PreCaiPinItem : MonoBehaviour
             double xinShouJia = caiPin.GetCaiPinShouJia();
             caiPin.caiPinJiBie--;
 
-            string caoZhongNeiRong = "对" + caiPin.caiPinName + "进行改良：\r\n1、改良成功率为" 
+            string caoZuoNeiRong = "对" + caiPin.caiPinName + "进行改良：\r\n1、改良成功率为" 
                 + CommonDefine.NumberToString(caiPin.GetGaiJinChengGongLv() * 100) 
-                + "%\r\n2、消耗资金" + CommonDefine.NumberToString(gaiGinHuaFei)
+                + "%\r\n2、消耗资金" + CommonDefine.NumberToString(gaiJinHuaFei)
                 + "元\r\n3、改进成功后售价由" + CommonDefine.NumberToString(caiPin.GetCaiPinShouJia())
                 + "元/份提升到" + CommonDefine.NumberToString(xinShouJia)
                 + "元/份\r\n<color=#93ee79>4、改良成功后只能由评级不低于" + (caiPin.caiPinJiBie + 1)
@@ -120,13 +120,13 @@ public class PreCaiPinItem : MonoBehaviour
             // level here, while unlocking checks 0.
             if (caiPin.mingRenGuangLinDengJiList.Contains(caiPin.caiPinJiBie + 1))
             {
-                caoZhongNeiRong += "\r\n\r\n<color=#93ee79>【特殊事件】改良该菜品后将触发名人光临事件</color>";
+                caoZuoNeiRong += "\r\n\r\n<color=#93ee79>【特殊事件】改良该菜品后将触发名人光临事件</color>";
             }
 
             // Makes sure ShowPanel never receives a null message.
-            caoZhongNeiRong = caoZhongNeiRong == null ? "" : caoZhongNeiRong;
+            caoZuoNeiRong = caoZuoNeiRong == null ? "" : caoZuoNeiRong;
 
-            GameManager.gameManagerInsta.selectPanel.ShowPanel(caoZhongNeiRong, "取  消", "确  定", delegate (int index)
+            GameManager.gameManagerInsta.selectPanel.ShowPanel(caoZuoNeiRong, "取  消", "确  定", delegate (int index)
             {
                 if(index == 0)
                 {
@@ -138,16 +138,16 @@ public class PreCaiPinItem : MonoBehaviour
         }
         else
         {
-            string caoZhongNeiRong = "解锁该菜品需要：\r\n1、店铺人气不低于"
+            string caoZuoNeiRong = "解锁该菜品需要：\r\n1、店铺人气不低于"
                 + CommonDefine.NumberToString(caiPin.jieSuoRenQi) + "\r\n2、花费"
                 + CommonDefine.NumberToString(caiPin.jieSuoJinE) + "元\r\n是否立即解锁？";
 
             if (caiPin.mingRenGuangLinDengJiList.Contains(0))
             {
-                caoZhongNeiRong += "\r\n\r\n<color=#93ee79>【特殊事件】解锁该菜品后将触发名人光临事件</color>";
+                caoZuoNeiRong += "\r\n\r\n<color=#93ee79>【特殊事件】解锁该菜品后将触发名人光临事件</color>";
             }
 
-            GameManager.gameManagerInsta.selectPanel.ShowPanel(caoZhongNeiRong, "取  消", "确  定", delegate (int index)
+            GameManager.gameManagerInsta.selectPanel.ShowPanel(caoZuoNeiRong, "取  消", "确  定", delegate (int index)
             {
                 if (index == 0)
                 {

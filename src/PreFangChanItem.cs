@@ -98,16 +98,16 @@ public class PreFangChanItem : MonoBehaviour
                     fangChan.fangChanZhuangTai = enFangChanZhuangTai.NULL;
                     GameDatas.SaveFangChanDatas();
                     //桌子移除
-                    int zIndex = fangChan.fangChanId * 10;
-                    GameManager.gameManagerInsta.mainUIPanel.DoRemoveZhuoZi(zIndex);
+                    int zhuoZiId = fangChan.fangChanId * 10;
+                    GameManager.gameManagerInsta.mainUIPanel.DoRemoveZhuoZi(zhuoZiId);
                     List<int> dels = new List<int>();
                     while (true)
                     {
-                        if (GameDatas.zhuoZis.ContainsKey(zIndex))
+                        if (GameDatas.zhuoZis.ContainsKey(zhuoZiId))
                         {
-                            GameDatas.zhuoZis.Remove(zIndex);
-                            dels.Add(zIndex);
-                            zIndex = zIndex + 1;
+                            GameDatas.zhuoZis.Remove(zhuoZiId);
+                            dels.Add(zhuoZiId);
+                            zhuoZiId = zhuoZiId + 1;
                         }
                         else
                         {

@@ -86,15 +86,15 @@ public class PreJiangLiaoItem : MonoBehaviour
         }
         string showText = "消耗" + CommonDefine.NumberToString(jiangLiaoData.GetShengJiZiJin())
             + "元资金提升【" + jiangLiaoData.jiangLiaoName + "】的评级，酱料被激活后将按每天用餐顾客数的一定比例收集人气，酱料等级越高，人气收集比例越高\r\n\r\n";
-        int zuiDiQiuJi = jiangLiaoData.GetZuiXinRenQiZhi();
+        int zuiXinRenQiZhi = jiangLiaoData.GetZuiXinRenQiZhi();
         // Raises the level only long enough to read the next minimum for the dialog, then puts it
         // back.
         jiangLiaoData.dengJi++;
-        int nextZuiDiQiuJi = jiangLiaoData.GetZuiXinRenQiZhi();
+        int nextZuiXinRenQiZhi = jiangLiaoData.GetZuiXinRenQiZhi();
         jiangLiaoData.dengJi--;
         showText += "人气收集比例：" + (jiangLiaoData.dengJi * 2)
-            + "% -> " + ((jiangLiaoData.dengJi + 1) * 2) + "%\r\n最低收集人气：" + CommonDefine.NumberToString(zuiDiQiuJi)
-            + " -> " + CommonDefine.NumberToString(nextZuiDiQiuJi) + "\r\n特别注意：每周收集的人气值低于最低收集人气将导致人气收集失败，另外酱料之间评级的提升无先后顺序限制";
+            + "% -> " + ((jiangLiaoData.dengJi + 1) * 2) + "%\r\n最低收集人气：" + CommonDefine.NumberToString(zuiXinRenQiZhi)
+            + " -> " + CommonDefine.NumberToString(nextZuiXinRenQiZhi) + "\r\n特别注意：每周收集的人气值低于最低收集人气将导致人气收集失败，另外酱料之间评级的提升无先后顺序限制";
         showText += "\r\n\r\n是否立即提升？";
         GameManager.gameManagerInsta.selectPanel.ShowPanel(showText, "取  消", "确  定", delegate (int index)
         {

@@ -50,11 +50,11 @@ public class PreKuCunShiCaiItem : MonoBehaviour {
 
 		// Element 0 is the fewest days left; element 1 is the expired amount in grams, shown only
 		// when no days remain.
-		List<int> jiLiangAndweiJiaGuo = this.kuCunShiCai.GetMinBaoZhiQi ();
-		if (jiLiangAndweiJiaGuo [0] > 0)
-			this.baoZhiQiText.text = "<color=#717171>剩余保质期：" + jiLiangAndweiJiaGuo [0] + "天</color>";
+		List<int> minBaoZhiQi = this.kuCunShiCai.GetMinBaoZhiQi ();
+		if (minBaoZhiQi [0] > 0)
+			this.baoZhiQiText.text = "<color=#717171>剩余保质期：" + minBaoZhiQi [0] + "天</color>";
 		else {
-			this.baoZhiQiText.text = "<color=#CF1D1D>已过期" + CommonDefine.NumberToString(jiLiangAndweiJiaGuo[1] / 1000f) + "KG</color>";
+			this.baoZhiQiText.text = "<color=#CF1D1D>已过期" + CommonDefine.NumberToString(minBaoZhiQi[1] / 1000f) + "KG</color>";
 		}
 	}
 

@@ -28,8 +28,8 @@ public class PreLianSuoItem : MonoBehaviour {
 		this.lianSuoJiaMengData = lianSuoJiaMengData;
 
 		// Only six pictures exist, so ids wrap around them.
-		int caoZuoImageId = lianSuoJiaMengData.lianSuoId % 6;
-		this.lianSuoJiaMengDianImage.sprite = Resources.Load("LianSuoJiaMengDianImages/" + caoZuoImageId, typeof(Sprite)) as Sprite;
+		int lianSuoImageId = lianSuoJiaMengData.lianSuoId % 6;
+		this.lianSuoJiaMengDianImage.sprite = Resources.Load("LianSuoJiaMengDianImages/" + lianSuoImageId, typeof(Sprite)) as Sprite;
 		this.lianSuoJiaMengDianImage.SetNativeSize();
 
 		this.lianSuoDianMingZi.text = GameDatas.lianSuoDianMingZis [lianSuoJiaMengData.lianSuoId];

@@ -145,7 +145,7 @@ public class PreShiJianItem : MonoBehaviour {
 		if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiDaYang) {
 			// A result of 1 is treated as the day still running, so only the rules are shown and
 			// the event stays pending.
-			if (RoleController.DoChekDaYang () == 1) {
+			if (RoleController.DoCheckDaYang () == 1) {
 				string text = "今日名人光临，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率达到90%则可获得永久+" + 2 + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。\r\n\r\n打烊后可在此处查看任务完成情况。";
 				GameManager.gameManagerInsta.selectPanel.ShowPanel (text, "确  定");
 			} else {
@@ -233,7 +233,7 @@ public class PreShiJianItem : MonoBehaviour {
 
 		// Removing an event may be what allows closing, so that check runs again.
 		if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiDaYang) {
-			RoleController.DoChekDaYang ();
+			RoleController.DoCheckDaYang ();
 		}
 	}
 }

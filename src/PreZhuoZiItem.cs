@@ -26,13 +26,13 @@ public class PreZhuoZiItem : MonoBehaviour
     [HideInInspector]
     public ZhuoZiZhuangTaiTimer zhuoZiZhuangTaiTimer;
 
-    private Vector3 duiHuangKuangPosition;
+    private Vector3 duiHuaKuangPosition;
     // Use this for initialization
     void Start()
     {
         // Offset from the table to its dialog bubble, captured while the bubble is still parented
         // here. It is reused after the bubble is moved to another parent.
-        duiHuangKuangPosition = transform.position - duiHuanKuangText.transform.parent.parent.position;
+        duiHuaKuangPosition = transform.position - duiHuanKuangText.transform.parent.parent.position;
     }
 
     // Update is called once per frame
@@ -77,12 +77,12 @@ public class PreZhuoZiItem : MonoBehaviour
 
 
             //计算一次性支付的饮品总收入
-            int addYingShi = 0;
+            int addYinPinShouRu = 0;
             foreach (var yinPinDataPair in GameDatas.yinPinDatas)
             {
                 // Every checkout also pays the sum of the levels of all owned drinks, whatever the
                 // table ordered.
-                addYingShi += yinPinDataPair.Value.yinPinDengJi;
+                addYinPinShouRu += yinPinDataPair.Value.yinPinDengJi;
             }
 
 
@@ -95,27 +95,27 @@ public class PreZhuoZiItem : MonoBehaviour
 
             //记录营收总额
             GameDatas.dianPuYingYeJiLuData.yingYeShouRu += System.Convert.ToInt64(System.Math.Ceiling(System.Math.Round(yingYeZhangKe, 2)));
-            GameDatas.dianPuYingYeJiLuData.yinPinShouRu += addYingShi;
-            RoleController.DoZiJinBianHua(yingYeZhangKe + addYingShi);
+            GameDatas.dianPuYingYeJiLuData.yinPinShouRu += addYinPinShouRu;
+            RoleController.DoZiJinBianHua(yingYeZhangKe + addYinPinShouRu);
 
 
             //记录今天的菜品和饮品的收入
             GameDatas.dianPuJinRiData.jinRiCaiPinShouRu += yingYeZhangKe;
-            GameDatas.dianPuJinRiData.jinRiYinPinShouRu += addYingShi;
+            GameDatas.dianPuJinRiData.jinRiYinPinShouRu += addYinPinShouRu;
             GameDatas.SaveJinRiYingYeShuJu();
 
 
 
             //影视宣传生效时有几率获得双倍人气
-            int xinChouHuoCheng = 1;
+            int addRenQi = 1;
             XuanChuanData xuanChuanData = GameDatas.xuanChuanDatas[enXuanChuanType.YingShiZhiRu];
             // Popularity doubles only while the film promotion is active and a roll at its last
             // level's chance hits.
             if (xuanChuanData.IsXuanChuanShengXiao() && CommonDefine.RandomHit(GameDatas.YingShiZhiRuShuangBeiRenQiGaiLvs[xuanChuanData.lastXuanChuanJiBie]))
             {
-                xinChouHuoCheng *= 2;
+                addRenQi *= 2;
             }
-            GameDatas.roleJiaMiData.renQi += xinChouHuoCheng;
+            GameDatas.roleJiaMiData.renQi += addRenQi;
             GameDatas.SaveRenQi();
             GameManager.gameManagerInsta.mainUIPanel.RefreshRenQi();
 
@@ -133,10 +133,10 @@ public class PreZhuoZiItem : MonoBehaviour
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append("+");
             stringBuilder.Append(CommonDefine.NumberToString(yingYeZhangKe));
-            if (addYingShi > 0)
+            if (addYinPinShouRu > 0)
             {
                 stringBuilder.Append("+");
-                stringBuilder.Append(CommonDefine.NumberToString(addYingShi));
+                stringBuilder.Append(CommonDefine.NumberToString(addYinPinShouRu));
             }
 
             StartCoroutine(ShowShouRuJinBiIe(stringBuilder.ToString()));
@@ -225,9 +225,9 @@ public class PreZhuoZiItem : MonoBehaviour
         jinBiGo.SetActive(false);
     }
 
-    private IEnumerator ShowShouRuJinBiIe(string shiwAddJinBi)
+    private IEnumerator ShowShouRuJinBiIe(string showAddJinBi)
     {
-        addJinBiText.text = shiwAddJinBi;
+        addJinBiText.text = showAddJinBi;
         // Resets the label's height each time, so repeated checkouts start from the same spot.
         addJinBiText.transform.parent.localPosition = new Vector3(addJinBiText.transform.parent.localPosition.x, 0, 0);
         addJinBiText.transform.parent.gameObject.SetActive(true);
@@ -261,7 +261,7 @@ public class PreZhuoZiItem : MonoBehaviour
             return;
         }
         // Follows the table every frame while visible, since the bubble is no longer its child.
-        duiHuanKuangText.transform.parent.parent.position = transform.position - duiHuangKuangPosition;
+        duiHuanKuangText.transform.parent.parent.position = transform.position - duiHuaKuangPosition;
     }
 
     public void HideDuiHuanKuang()
@@ -316,7 +316,7 @@ public class PreZhuoZiItem : MonoBehaviour
                 }
                 else if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiDaYang)
                 {
-                    RoleController.DoChekDaYang();
+                    RoleController.DoCheckDaYang();
                 }
                 break;
             case enZhuoZiStatus.DianCan:

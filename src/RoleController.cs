@@ -167,32 +167,32 @@ public class RoleController
         }
         // Each hour gets share*sum guests. The fractional parts carry over between hours so they
         // are not lost: share 0.1 and sum 25 give 2.5, so 2 guests plus a 50% chance of a third.
-        var xuan = 0.0;
+        var yuShu = 0.0;
         foreach (var item in GameDatas.newGuKeTimesBase)
         {
-            var num = item.Value * sum;
-            int num2 = (int)num;
-            xuan += num - num2;
-            if (xuan >= 1)
+            var yuQiGuKeShu = item.Value * sum;
+            int guKeShu = (int)yuQiGuKeShu;
+            yuShu += yuQiGuKeShu - guKeShu;
+            if (yuShu >= 1)
             {
-                num2++;
-                xuan--;
+                guKeShu++;
+                yuShu--;
             }
-            if (xuan > 0 && CommonDefine.RandomHit(xuan))
+            if (yuShu > 0 && CommonDefine.RandomHit(yuShu))
             {
-                num2++;
-                xuan--;
+                guKeShu++;
+                yuShu--;
             }
             // In the 11:00 hour the first guest always comes at :05 or :10, so the opening hour is
             // never empty at its start.
-            var chouZi15LianPai = item.Key == 11;
-            for (; num2 > 0; num2--)
+            var isShouGeGuKe = item.Key == 11;
+            for (; guKeShu > 0; guKeShu--)
             {
                 int tmpMin = 0;
-                if (chouZi15LianPai)
+                if (isShouGeGuKe)
                 {
                     tmpMin = CommonDefine.RandomInt(1, 2) * 5;
-                    chouZi15LianPai = false;
+                    isShouGeGuKe = false;
                 }
                 else
                 {
@@ -387,8 +387,8 @@ public class RoleController
     /// </summary>
     private static void DoShuaiMai()
     {
-        var zhongGuXianDuiShiJian = 14;
-        if (GameDatas.GetCurrentDateTime().Hour >= zhongGuXianDuiShiJian && GameDatas.GetCurrentDateTime().Hour < 17)
+        var shuaiMaiKaiShiShiJian = 14;
+        if (GameDatas.GetCurrentDateTime().Hour >= shuaiMaiKaiShiShiJian && GameDatas.GetCurrentDateTime().Hour < 17)
         {
             if(GameDatas.shuaiMaiDatas.Count == 0)
             {
@@ -416,12 +416,12 @@ public class RoleController
                     // The quantity limit is the expected orders times the dish's need divided by
                     // 1000, times 5, with a floor of 10. For example, 40 orders at 100 per dish
                     // give 4*5=20.
-                    var varMaxShuLiang = (int)(baseDianCanShu * GameDatas.caiPinDatas[canChooseList[chooseIndex]].needShuLiang / 1000.0f)*5;
-                    if (varMaxShuLiang < 10)
+                    var maxShuLiang = (int)(baseDianCanShu * GameDatas.caiPinDatas[canChooseList[chooseIndex]].needShuLiang / 1000.0f)*5;
+                    if (maxShuLiang < 10)
                     {
-                        varMaxShuLiang = 10;
+                        maxShuLiang = 10;
                     }
-                    smData.shiCaiShuLiang = CommonDefine.RandomInt(1, varMaxShuLiang);
+                    smData.shiCaiShuLiang = CommonDefine.RandomInt(1, maxShuLiang);
                     // The discount is 0.1 to 0.8, and the remaining shelf life scales with it, but
                     // is never less than 2 days.
                     smData.zheKou = CommonDefine.RandomInt(1, 8) / 10f;
@@ -473,27 +473,27 @@ public class RoleController
     /// </summary>
     public static int GetMeiCaiPinDianCanShu()
     {
-        int caiPinKaycai = 0;
+        int jieSuoCaiPinShuLiang = 0;
         foreach (var item in GameDatas.caiPinDatas)
         {
             if (item.Value.isJieSuo)
             {
-                caiPinKaycai++;
+                jieSuoCaiPinShuLiang++;
             }
         }
         // The cast drops the fraction, so a cap of 4 gives 5.
-        int maxnums = (int)(GetMaxDianCanShuLiang() * 1.3f);
-        if (maxnums > caiPinKaycai)
+        int maxDianCanShuLiang = (int)(GetMaxDianCanShuLiang() * 1.3f);
+        if (maxDianCanShuLiang > jieSuoCaiPinShuLiang)
         {
-            maxnums = caiPinKaycai;
+            maxDianCanShuLiang = jieSuoCaiPinShuLiang;
         }
-        var newGuKeTimessum = 0;
+        var newGuKeTimesSum = 0;
         foreach (var item in GameDatas.newGuKeTimes)
         {
-            newGuKeTimessum += item.Value;
+            newGuKeTimesSum += item.Value;
         }
-        newGuKeTimessum -= GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu;
-        return (int)Math.Ceiling(newGuKeTimessum * maxnums / (caiPinKaycai*1.0));
+        newGuKeTimesSum -= GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu;
+        return (int)Math.Ceiling(newGuKeTimesSum * maxDianCanShuLiang / (jieSuoCaiPinShuLiang*1.0));
     }
 
     /// <summary>
@@ -812,7 +812,7 @@ public class RoleController
     /// <returns></returns>
     public static int GetYongCanXiaoLv()
     {
-        double kjProp = GameDatas.dianPuDengJiDatas[GameDatas.dianPuDengJi].jiChuYongCanXiaoLv;
+        double yongCanXiaoLv = GameDatas.dianPuDengJiDatas[GameDatas.dianPuDengJi].jiChuYongCanXiaoLv;
         int dengJi = 0;
         if (GameDatas.keJis.ContainsKey(enKeJiType.YongCanJiaXiao))
         {
@@ -821,20 +821,20 @@ public class RoleController
         // Tech level 0 means the tech has not been researched, and level 0 has no entry to read.
         if (dengJi != 0)
         {
-            kjProp += GameDatas.keJiDatas[dengJi].jiHuoZengJiaXiaoLv[enKeJiType.YongCanJiaXiao];
+            yongCanXiaoLv += GameDatas.keJiDatas[dengJi].jiHuoZengJiaXiaoLv[enKeJiType.YongCanJiaXiao];
         }
         foreach (var item in GameDatas.caiPinDatas)
         {
             if (item.Value.isJieSuo && item.Value.zengYiType == enZengYiType.YongCanXiaoLv)
             {
-                kjProp += item.Value.zengYiValue;
+                yongCanXiaoLv += item.Value.zengYiValue;
             }
         }
         if (GameDatas.adZengYis.ContainsKey(enAdZengYi.AddYongCanXiaoLv))
         {
-            kjProp = kjProp * 2 ;
+            yongCanXiaoLv = yongCanXiaoLv * 2 ;
         }
-        return (int)kjProp;
+        return (int)yongCanXiaoLv;
     }
     /// <summary>
     /// 获取一轮最大服务员清洁时间
@@ -903,8 +903,8 @@ public class RoleController
     public static int GetKuCunShiCaiShengYuBaoZhiQi(int shiCaiId,string caiGouRiQi)
     {
         DateTime shouGouDt = DateTime.Parse(caiGouRiQi);
-        var qianTian = (GameDatas.GetCurrentDateDay() - shouGouDt).Days;
-        return GameDatas.shiCaiDatas[shiCaiId].baoZhiQi - qianTian;
+        var yiGuoTianShu = (GameDatas.GetCurrentDateDay() - shouGouDt).Days;
+        return GameDatas.shiCaiDatas[shiCaiId].baoZhiQi - yiGuoTianShu;
     }
 
     /// <summary>
@@ -927,7 +927,7 @@ public class RoleController
     /// 打烊结算，0为打烊成功，1为有未处理完的'顾客入坐'、'排队入座'，2为有未处理完的事件
     /// </summary>
     /// <returns></returns>
-    public static int DoChekDaYang()
+    public static int DoCheckDaYang()
     {
         if (GameDatas.paiDuiList.Count > 0)
         {
@@ -1313,14 +1313,14 @@ public class RoleController
         {
             if (!GameDatas.dianPuBuffs.ContainsKey(enDianPuBuff.weiShangLaiBa))
             {
-                var liAngRenInfo = GameDatas.mingXingNames[CommonDefine.RandomInt(0, GameDatas.mingXingNames.Count - 1)];
-                var shiJianType = GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe ? "【今天】" : "【明天】";
-                var showText = "大明星【" + liAngRenInfo + "】听说你们火锅店开了新菜品【"+ caiPin.GetJiBieName() +"】，特意让助理打电话来预定一个"+ shiJianType + "的位置，是否接受预定？\r\n\r\n特殊事件：名人光临当天，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率不低于90%则可获得永久+" + 2 + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。";
+                var mingXingName = GameDatas.mingXingNames[CommonDefine.RandomInt(0, GameDatas.mingXingNames.Count - 1)];
+                var guangLinShiJian = GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe ? "【今天】" : "【明天】";
+                var showText = "大明星【" + mingXingName + "】听说你们火锅店开了新菜品【"+ caiPin.GetJiBieName() +"】，特意让助理打电话来预定一个"+ guangLinShiJian + "的位置，是否接受预定？\r\n\r\n特殊事件：名人光临当天，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率不低于90%则可获得永久+" + 2 + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。";
                 GameManager.gameManagerInsta.selectPanel.ShowPanel(showText, "拒  绝", "接  受", (index) =>
                 {
                     if (index == 0)
                     {
-                        GameManager.gameManagerInsta.ShowPromptText("你拒绝了【" + liAngRenInfo + "】的定位请求", true);
+                        GameManager.gameManagerInsta.ShowPromptText("你拒绝了【" + mingXingName + "】的定位请求", true);
                     }
                     else
                     {
@@ -1328,7 +1328,7 @@ public class RoleController
                         // tomorrow.
                         GameDatas.dianPuBuffs.Add(enDianPuBuff.weiShangLaiBa, GameDatas.GetCurrentDateDay().AddDays(GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe ? 0 : 1));
                         GameDatas.SaveDianPuBuff();
-                        GameManager.gameManagerInsta.ShowPromptText("大明星【" + liAngRenInfo + "】将于" + shiJianType + "光临本店", false);
+                        GameManager.gameManagerInsta.ShowPromptText("大明星【" + mingXingName + "】将于" + guangLinShiJian + "光临本店", false);
                         CheckMingRenGuangLin();
                     }
                 }, false);
@@ -1743,12 +1743,12 @@ public class RoleController
         WebManager.UploadPaiHangData(upLoadData);
     }
 
-    public static void DoJiXiaoKaoHe(enJiXiaoKaoHe jxkh, double shiJian)
+    public static void DoJiXiaoKaoHe(enJiXiaoKaoHe jiXiaoKaoHe, double shiJian)
     {
-        GameDatas.jiXiaoDatas[jxkh][0] += shiJian;
-        if(shiJian > GameDatas.jiXiaoDatas[jxkh][1])
+        GameDatas.jiXiaoDatas[jiXiaoKaoHe][0] += shiJian;
+        if(shiJian > GameDatas.jiXiaoDatas[jiXiaoKaoHe][1])
         {
-            GameDatas.jiXiaoDatas[jxkh][1] = shiJian;
+            GameDatas.jiXiaoDatas[jiXiaoKaoHe][1] = shiJian;
         }
         GameDatas.SaveJiXiaoKaoHeDatas();
     }

@@ -47,9 +47,9 @@ public class SelectZuiAiPanel : MonoBehaviour
             {
                 // Assumes RandomInt includes its upper bound, so every index up to Count-1 can be
                 // drawn.
-                int num = CommonDefine.RandomInt(0, tempList.Count - 1);
-                caiPinList.Add(tempList[num]);
-                tempList.RemoveAt(num);
+                int randomIndex = CommonDefine.RandomInt(0, tempList.Count - 1);
+                caiPinList.Add(tempList[randomIndex]);
+                tempList.RemoveAt(randomIndex);
             }            
 
             foreach (var item in caiPinList)

@@ -56,7 +56,7 @@ public class WebManager
                 string reSult = www.downloadHandler.text;
                 if (reSult != string.Empty)
                 {
-                    Dictionary<string, string> rstData = JieXiReponse(reSult);
+                    Dictionary<string, string> rstData = JieXiResponse(reSult);
                     if (rstData.ContainsKey("Result"))
                     {
                         GameDatas.isWebYanZhengMaYouXiao = rstData["Result"] == "1";
@@ -108,7 +108,7 @@ public class WebManager
                 GameManager.gameManagerInsta.paiHangPanel.ShowUploadResult(false);
                 yield break;
             }
-            Dictionary<string, string> rstData = JieXiReponse(reSult);
+            Dictionary<string, string> rstData = JieXiResponse(reSult);
             if (rstData.ContainsKey("Result") && rstData["Result"] == "0")
             {
                 Debug.Log("排行榜上传成功");
@@ -156,9 +156,9 @@ public class WebManager
                 GameManager.gameManagerInsta.paiHangPanel.ShowGetPaiMingShiBai();
                 yield break;
             }
-            Dictionary<string, string> rstData = JieXiReponse(reSult);
+            Dictionary<string, string> rstData = JieXiResponse(reSult);
             Dictionary<int, List<PaiHangBangData>> paiHangShuJu = new Dictionary<int, List<PaiHangBangData>>();
-            Dictionary<int, int> dianPuDengJiDicData = new Dictionary<int, int>();
+            Dictionary<int, int> ziJiPaiMingDatas = new Dictionary<int, int>();
             if (rstData["Result"] != string.Empty)
             {
                 string[] disPlayStrings = rstData["Result"].Split(new string[] { "\r\n" }, StringSplitOptions.None);
@@ -166,8 +166,8 @@ public class WebManager
                 {
                     string[] ss = item.Split(new char[] { ',' });
                     int dengJi = int.Parse(ss[0]);
-                    int peiZhiBiao = int.Parse(ss[1]);
-                    dianPuDengJiDicData.Add(dengJi, peiZhiBiao);
+                    int ziJiPaiMing = int.Parse(ss[1]);
+                    ziJiPaiMingDatas.Add(dengJi, ziJiPaiMing);
                     List<PaiHangBangData> temp = new List<PaiHangBangData>();
                     for (int i = 2; i < ss.Length; i += 2)
                     {
@@ -178,7 +178,7 @@ public class WebManager
                     paiHangShuJu.Add(dengJi, temp);
                 }
             }
-            GameManager.gameManagerInsta.paiHangPanel.RefreshPanel(paiHangShuJu, dianPuDengJiDicData);
+            GameManager.gameManagerInsta.paiHangPanel.RefreshPanel(paiHangShuJu, ziJiPaiMingDatas);
         }
         catch (Exception e)
         {
@@ -208,7 +208,7 @@ public class WebManager
         formFields.Add("Check", ss);
     }
 
-    private static Dictionary<string, string> JieXiReponse(string responseString)
+    private static Dictionary<string, string> JieXiResponse(string responseString)
     {
         string[] tempString = responseString.Split(new string[] { "<!DOCTYPE html>" }, StringSplitOptions.None);
         tempString = tempString[0].Split(new string[] { "\r\n" }, StringSplitOptions.None);

@@ -77,20 +77,20 @@ public class XuanChuanData
 
     public int GetXuanChuanXiaoGuo(int xuanChuanJiBie, bool zhengShi)
     {
-        int ss = 0;
+        int xiaoGuo = 0;
         if (xuanChuanType == enXuanChuanType.ShiPinGuangGao)
         {
-            ss = (int)(GameDatas.dianPuDengJiDatas[GameDatas.dianPuDengJi].jiChuKeLiuLiang * 0.5f);
+            xiaoGuo = (int)(GameDatas.dianPuDengJiDatas[GameDatas.dianPuDengJi].jiChuKeLiuLiang * 0.5f);
         }
         else
         {
-            ss = (int)(xinZengGuKeShu * Math.Pow(1.5f, xuanChuanJiBie) * (1 + RoleController.GetRenQiXuanChuanXiaoGuo(GameDatas.roleJiaMiData.renQi)));
+            xiaoGuo = (int)(xinZengGuKeShu * Math.Pow(1.5f, xuanChuanJiBie) * (1 + RoleController.GetRenQiXuanChuanXiaoGuo(GameDatas.roleJiaMiData.renQi)));
         }
         if (zhengShi)
         {
             if (IsXuanChuanShengXiao())
             {
-                return ss;
+                return xiaoGuo;
             }
             else
             {
@@ -99,7 +99,7 @@ public class XuanChuanData
         }
         else
         {
-            return ss;
+            return xiaoGuo;
         }
     }
 

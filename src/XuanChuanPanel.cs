@@ -73,10 +73,10 @@ public class XuanChuanPanel : BaseErJiPanel
     /// <summary>
     /// 宣传方式按钮点击
     /// </summary>
-    public void OnXuanChuanFangShiClick(int p)
+    public void OnXuanChuanFangShiClick(int xuanChuanTypeIndex)
     {
         GameManager.gameManagerInsta.soundManager.PlayButtonSound();
-        XuanChuanData xuanChuanData = GameDatas.xuanChuanDatas[(enXuanChuanType)p];
+        XuanChuanData xuanChuanData = GameDatas.xuanChuanDatas[(enXuanChuanType)xuanChuanTypeIndex];
         // A campaign with a single scale skips the scale picker and goes straight to confirmation
         // at scale 0.
         if (xuanChuanData.sumXuanChuanJiBie == 1)
@@ -96,12 +96,12 @@ public class XuanChuanPanel : BaseErJiPanel
     /// <summary>
     /// 显示确认宣传界面
     /// </summary>
-    public void ShowXuanChuanQueRenPanel(XuanChuanData xuanChuanData, int xuanChuanjiBie)
+    public void ShowXuanChuanQueRenPanel(XuanChuanData xuanChuanData, int xuanChuanJiBie)
     {
-        double xuanChuanFeiYong = xuanChuanData.GetXuanChuanFeiYong(xuanChuanjiBie);
+        double xuanChuanFeiYong = xuanChuanData.GetXuanChuanFeiYong(xuanChuanJiBie);
         string str = string.Empty;
 
-        str = "花费" + CommonDefine.NumberToString(xuanChuanFeiYong) + "元进行一次" + CommonDefine.GetEnumDescription(xuanChuanData.xuanChuanType) + "宣传，预计日客流量+" + CommonDefine.NumberToString((long)xuanChuanData.GetXuanChuanXiaoGuo(xuanChuanjiBie, false));
+        str = "花费" + CommonDefine.NumberToString(xuanChuanFeiYong) + "元进行一次" + CommonDefine.GetEnumDescription(xuanChuanData.xuanChuanType) + "宣传，预计日客流量+" + CommonDefine.NumberToString((long)xuanChuanData.GetXuanChuanXiaoGuo(xuanChuanJiBie, false));
         if (xuanChuanData.xuanChuanType == enXuanChuanType.ShiPinGuangGao)
         {
             str += "(宣传效果受店铺等级影响)";
@@ -118,11 +118,11 @@ public class XuanChuanPanel : BaseErJiPanel
         else if (xuanChuanData.xuanChuanType == enXuanChuanType.WangHongHeZuo)
         {
             // The probability arrays are indexed by scale, so they need an entry for each scale.
-            str += "<color=#93ee79>\r\n<宣传期间有" + CommonDefine.NumberToString(GameDatas.WangHongHeZuoShuangBeiChuShiJingYanGaiLvs[xuanChuanjiBie] * 100) + "%的概率获得双倍厨师经验></color>";
+            str += "<color=#93ee79>\r\n<宣传期间有" + CommonDefine.NumberToString(GameDatas.WangHongHeZuoShuangBeiChuShiJingYanGaiLvs[xuanChuanJiBie] * 100) + "%的概率获得双倍厨师经验></color>";
         }
         else if (xuanChuanData.xuanChuanType == enXuanChuanType.YingShiZhiRu)
         {
-            str += "<color=#93ee79>\r\n<宣传期间店铺有" + CommonDefine.NumberToString(GameDatas.YingShiZhiRuShuangBeiRenQiGaiLvs[xuanChuanjiBie] * 100) + "%的概率获得双倍人气></color>";
+            str += "<color=#93ee79>\r\n<宣传期间店铺有" + CommonDefine.NumberToString(GameDatas.YingShiZhiRuShuangBeiRenQiGaiLvs[xuanChuanJiBie] * 100) + "%的概率获得双倍人气></color>";
         }
 
         GameManager.gameManagerInsta.selectPanel.ShowPanel(str, "取  消", "确  定",
@@ -155,12 +155,12 @@ public class XuanChuanPanel : BaseErJiPanel
                         {
                             return;
                         }
-                        DoZhiFuXuanChuanFeiYong(xuanChuanData, xuanChuanjiBie);
+                        DoZhiFuXuanChuanFeiYong(xuanChuanData, xuanChuanJiBie);
                     });
                 }
                 else
                 {
-                    DoZhiFuXuanChuanFeiYong(xuanChuanData, xuanChuanjiBie);
+                    DoZhiFuXuanChuanFeiYong(xuanChuanData, xuanChuanJiBie);
                 }
             }, true);
     }
@@ -168,16 +168,16 @@ public class XuanChuanPanel : BaseErJiPanel
     /// <summary>
     /// 支付宣传费用
     /// </summary>
-    private void DoZhiFuXuanChuanFeiYong(XuanChuanData xc, int xuanChuanJiBie)
+    private void DoZhiFuXuanChuanFeiYong(XuanChuanData xuanChuanData, int xuanChuanJiBie)
     {
         //短视频广告需要看广告
-        if (xc.xuanChuanType == enXuanChuanType.ShiPinGuangGao)
+        if (xuanChuanData.xuanChuanType == enXuanChuanType.ShiPinGuangGao)
         {
             // Video ads cost no money; the campaign starts only from the completed-view callback.
             AdController.adControllerInsta.ShowRewardBasedVideoAd(
                 new AdCallBack(() =>
                 {
-                    DoStartXuanChuan(xc, xuanChuanJiBie);
+                    DoStartXuanChuan(xuanChuanData, xuanChuanJiBie);
                 }),
                 new AdCallBack(() =>
                 {
@@ -191,30 +191,30 @@ public class XuanChuanPanel : BaseErJiPanel
         else
         {
             // Money is deducted before the campaign starts.
-            RoleController.DoZiJinBianHua(-xc.GetXuanChuanFeiYong(xuanChuanJiBie));
-            DoStartXuanChuan(xc, xuanChuanJiBie);
+            RoleController.DoZiJinBianHua(-xuanChuanData.GetXuanChuanFeiYong(xuanChuanJiBie));
+            DoStartXuanChuan(xuanChuanData, xuanChuanJiBie);
         }
     }
 
-    private void DoStartXuanChuan(XuanChuanData xc, int xuanChuanJiBie)
+    private void DoStartXuanChuan(XuanChuanData xuanChuanData, int xuanChuanJiBie)
     {
-        xc.lastXuanChuanJiBie = xuanChuanJiBie;
+        xuanChuanData.lastXuanChuanJiBie = xuanChuanJiBie;
         string str = string.Empty;
         // While the shop is open the campaign starts today and customers are regenerated;
         // otherwise it starts tomorrow.
         if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.YingYe)
         {
-            xc.lastXuanChuanDateTime = GameDatas.GetCurrentDateDay();
+            xuanChuanData.lastXuanChuanDateTime = GameDatas.GetCurrentDateDay();
             RoleController.InitNewDayGuKe();
             str = "成功委派宣传任务，宣传效果今日生效";
         }
         else
         {
-            xc.lastXuanChuanDateTime = GameDatas.GetCurrentDateDay().AddDays(1);
+            xuanChuanData.lastXuanChuanDateTime = GameDatas.GetCurrentDateDay().AddDays(1);
             str = "成功委派宣传任务，宣传效果从明日生效";
         }
 
-        if (xc.xuanChuanType == enXuanChuanType.ShiPinGuangGao)
+        if (xuanChuanData.xuanChuanType == enXuanChuanType.ShiPinGuangGao)
         {
             GameManager.gameManagerInsta.selectPanel.ShowPanel(str, "确  定", null, true);
         }
@@ -228,7 +228,7 @@ public class XuanChuanPanel : BaseErJiPanel
         RefreshPanel();
         GameManager.gameManagerInsta.RefreshKeYongFlg();
 
-        switch (xc.xuanChuanType)
+        switch (xuanChuanData.xuanChuanType)
         {
             case enXuanChuanType.PaiFaChuanDan:
                 GameDatas.dianPuYingYeJiLuData.paiSongChuanDanCiShu++;

@@ -74,9 +74,9 @@ public class YinPinPanel : BaseErJiPanel
             }
 
             int count = yinPinItemList.Count;
-            int jianShu = grid.constraintCount;
+            int lieShu = grid.constraintCount;
             // Rounds the row count up, so 10 items in 4 columns take 3 rows.
-            int hangShu = (count + jianShu - 1) / jianShu;
+            int hangShu = (count + lieShu - 1) / lieShu;
             //设置高度
             float panelHeight = hangShu * grid.cellSize.y;
             // There is one gap fewer than rows. For 3 rows the height is 3*cellSize.y +

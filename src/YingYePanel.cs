@@ -115,18 +115,18 @@ public class YingYePanel : BaseErJiPanel
 
         // Breakdown rows are filled in a fixed order, so keLiuLiangFenXiTextList must be ordered
         // in the inspector to match these labels.
-        int flagIndex = 0;
-        keLiuLiangFenXiTextList[flagIndex++].text = "基础流量" + shuZhiColorString + " +" + jiChuKeLiuLiang + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "菜品增益" + shuZhiColorString + " +" + caiPinZengYiValue + "</color>";
+        int fenXiIndex = 0;
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "基础流量" + shuZhiColorString + " +" + jiChuKeLiuLiang + "</color>";
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "菜品增益" + shuZhiColorString + " +" + caiPinZengYiValue + "</color>";
 
-        keLiuLiangFenXiTextList[flagIndex++].text = "派发传单" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.PaiFaChuanDan].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.PaiFaChuanDan].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "扫楼宣传" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.SaoLou].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.SaoLou].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "视频广告" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.ShiPinGuangGao].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.ShiPinGuangGao].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "地铁广告" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.DiTeGuangGao].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.DiTeGuangGao].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "网红合作" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.WangHongHeZuo].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.WangHongHeZuo].lastXuanChuanJiBie, true) + "</color>";
-        keLiuLiangFenXiTextList[flagIndex++].text = "影视植入" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.YingShiZhiRu].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.YingShiZhiRu].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "派发传单" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.PaiFaChuanDan].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.PaiFaChuanDan].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "扫楼宣传" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.SaoLou].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.SaoLou].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "视频广告" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.ShiPinGuangGao].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.ShiPinGuangGao].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "地铁广告" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.DiTeGuangGao].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.DiTeGuangGao].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "网红合作" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.WangHongHeZuo].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.WangHongHeZuo].lastXuanChuanJiBie, true) + "</color>";
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "影视植入" + shuZhiColorString + " +" + GameDatas.xuanChuanDatas[enXuanChuanType.YingShiZhiRu].GetXuanChuanXiaoGuo(GameDatas.xuanChuanDatas[enXuanChuanType.YingShiZhiRu].lastXuanChuanJiBie, true) + "</color>";
 
-        keLiuLiangFenXiTextList[flagIndex++].text = "假日增益" + shuZhiColorString + " +" + jiaRiGuKeLiuLiang + "</color>";
+        keLiuLiangFenXiTextList[fenXiIndex++].text = "假日增益" + shuZhiColorString + " +" + jiaRiGuKeLiuLiang + "</color>";
 
         //是否可以营业
         if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.YingYe)
@@ -144,7 +144,7 @@ public class YingYePanel : BaseErJiPanel
             yiDaYangText.text = "已打烊，不再接待新顾客，";
             // Return code 1 means diners are still eating and 2 means events are unresolved. Any
             // other value adds no reason to the text.
-            int huiFu = RoleController.DoChekDaYang();
+            int huiFu = RoleController.DoCheckDaYang();
             if (huiFu == 1)
             {
                 yiDaYangText.text = yiDaYangText.text + "需要等待所有顾客就餐完毕才可进入下一天。";
@@ -247,7 +247,7 @@ public class YingYePanel : BaseErJiPanel
         GameDatas.SaveShuaiMaiDatas();
         GameManager.gameManagerInsta.mainUIPanel.RefreshShuaiMaiButton();
         //检查是否打烊成功
-        RoleController.DoChekDaYang();
+        RoleController.DoCheckDaYang();
     }
 
     public void OnJiChuKeLiuLiangWenHaoClick()

@@ -70,11 +70,10 @@ public class CaiPinPanel : BaseErJiPanel
             }
         }
 
-        int gridCount = currentCaiPinCount;
         // Single column, so the row count is just the item count. The height is 0 when nothing
         // passes the filter.
         int gridCol = 1;
-        int gridRow = (gridCount + gridCol - 1) / gridCol;
+        int gridRow = (currentCaiPinCount + gridCol - 1) / gridCol;
         float gridHeight = gridRow * caiPinGrid.cellSize.y;
         gridHeight += Mathf.Max(gridRow - 1, 0) * caiPinGrid.spacing.y;
         caiPinGrid.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, gridHeight);

@@ -108,7 +108,7 @@ public class ChuShiPanel : BaseErJiPanel
         }
 
         zongChuCaiSuDuText.text = "出菜速度：" + CommonDefine.NumberToString(zongCaiSuDu) + "份/分钟";
-        chuShiJingYanText.text = "可分配厨师经验：" + CommonDefine.NumberToString((long)GameDatas.roleJiaMiData.keFenPeiChuShiJingYan);
+        chuShiJingYanText.text = "可分配厨师经验：" + CommonDefine.NumberToString(GameDatas.roleJiaMiData.keFenPeiChuShiJingYan);
     }
     
     /// <summary>

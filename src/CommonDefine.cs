@@ -224,7 +224,7 @@ public static class CommonDefine {
     /// 将一个世界中的3D坐标换算成其在Canvas上的2D位置坐标
     /// </summary>
     public static Vector2 GetCanvasPosition(Camera sceneCamera, Vector3 worldPosition, Canvas canvas) {
-        Vector2 position = (Vector2)sceneCamera.WorldToScreenPoint(worldPosition);
+        Vector2 position = sceneCamera.WorldToScreenPoint(worldPosition);
         Vector2 localPos;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, position,
              canvas.worldCamera, out localPos);

@@ -73,7 +73,7 @@ public class FuWuYuan {
             List<int> shengJiJingYans = GetShengJiJingYan();
             // Progress within a star counts fractionally. For example, 2 stars halfway to the next
             // gives 0.9^2.5, about 0.768.
-            jindu = jindu + (double)shengJiJingYans[0] / (double)shengJiJingYans[1];
+            jindu = jindu + (double)shengJiJingYans[0] / shengJiJingYans[1];
         }
         return Math.Pow(0.9f, jindu);
     }

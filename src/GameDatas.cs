@@ -520,7 +520,7 @@ public class GameDatas
             caiPin.caiPinName= values[valuesCount++];
             caiPin.jieSuoJinE = int.Parse(values[valuesCount++]);
             caiPin.jieSuoRenQi = int.Parse(values[valuesCount++]);
-            caiPin.zengYiType = (enZengYiType)(byte)int.Parse(values[valuesCount++]);
+            caiPin.zengYiType = (enZengYiType)int.Parse(values[valuesCount++]);
             caiPin.zengYiValue = int.Parse(values[valuesCount++]);
             for (int j = valuesCount; j < values.Length; j++)
             {
@@ -609,7 +609,7 @@ public class GameDatas
             string[] values = allLines[i].Split(new char[] { ',' });
 
             XuanChuanData xuanChuanData = new XuanChuanData();
-            xuanChuanData.xuanChuanType = (enXuanChuanType)(byte)int.Parse(values[valuesCount++]);
+            xuanChuanData.xuanChuanType = (enXuanChuanType)int.Parse(values[valuesCount++]);
             xuanChuanData.jieSuoRenQi = int.Parse(values[valuesCount++]);
             xuanChuanData.huaFei = int.Parse(values[valuesCount++]);
             xuanChuanData.chiXuShiJian = int.Parse(values[valuesCount++]);

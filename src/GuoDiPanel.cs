@@ -98,6 +98,6 @@ public class GuoDiPanel : BaseErJiPanel
         {
             guoDiKeLiuLiang = guoDiKeLiuLiang + _gd.Value.guoDiDengJi;
         }
-        this.keLiuLiangText.text = "+" + CommonDefine.NumberToString((long)guoDiKeLiuLiang) + "/天";
+        this.keLiuLiangText.text = "+" + CommonDefine.NumberToString(guoDiKeLiuLiang) + "/天";
     }
 }

@@ -94,7 +94,7 @@ public class JiangLiaoPanel : BaseErJiPanel
             GameDatas.roleJiaMiData.renQi = GameDatas.roleJiaMiData.renQi + totalRenQi;
             GameDatas.SaveRenQi();
             GameManager.gameManagerInsta.mainUIPanel.RefreshRenQi();
-            GameManager.gameManagerInsta.selectPanel.ShowPanel("成功领取" + CommonDefine.NumberToString((long)totalRenQi) + "人气", "确  定", null, true);
+            GameManager.gameManagerInsta.selectPanel.ShowPanel("成功领取" + CommonDefine.NumberToString(totalRenQi) + "人气", "确  定", null, true);
         }
         else
         {

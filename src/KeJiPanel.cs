@@ -74,6 +74,6 @@ public class KeJiPanel : BaseErJiPanel
         }
         
 
-        this.keJiJiaChengText.text = "当前科技加成：\r\n点餐效率+" + CommonDefine.NumberToString((long)dianCanXiaoLv) + "、出菜效率+" + CommonDefine.NumberToString((long)chuCaiXiaoLv) + "\r\n用餐效率+" + CommonDefine.NumberToString((long)yongCanXiaoLv) + "、清洁效率+" + CommonDefine.NumberToString((long)qingJieXiaoLv);
+        this.keJiJiaChengText.text = "当前科技加成：\r\n点餐效率+" + CommonDefine.NumberToString(dianCanXiaoLv) + "、出菜效率+" + CommonDefine.NumberToString(chuCaiXiaoLv) + "\r\n用餐效率+" + CommonDefine.NumberToString(yongCanXiaoLv) + "、清洁效率+" + CommonDefine.NumberToString(qingJieXiaoLv);
     }
 }

@@ -163,7 +163,7 @@ public class KuCunPanel : BaseErJiPanel
             }
             this.caiGouRiQiText.text += (index++).ToString();
             // Stock is held in grams and shown in kilograms, e.g. 2500 becomes 2.5KG.
-            this.dangQianKuCunText.text += CommonDefine.NumberToString((double)(kuCunShiCai.shiCaiDatas[_date] / 1000.0f)) + "KG";
+            this.dangQianKuCunText.text += CommonDefine.NumberToString(kuCunShiCai.shiCaiDatas[_date] / 1000.0f) + "KG";
             this.shengYuBaoZhiQiText.text += RoleController.GetKuCunShiCaiShengYuBaoZhiQi(kuCunShiCai.shiCaiId, _date) + "天";
         }
         // The detail area height follows the text's preferred height, so it grows with the number
@@ -199,7 +199,7 @@ public class KuCunPanel : BaseErJiPanel
             {
                 guoQiZongShuLiang = guoQiZongShuLiang + pair.Value;
             }
-            GameManager.gameManagerInsta.selectPanel.ShowPanel("是否立即丢弃已过期的【" + GameDatas.shiCaiDatas[this.xiangQingKuCunShiCai.shiCaiId].shiCaiName + "】x" + CommonDefine.NumberToString((double)(guoQiZongShuLiang / 1000.0f)) + "KG", "取  消", "丢  弃", delegate (int index) {
+            GameManager.gameManagerInsta.selectPanel.ShowPanel("是否立即丢弃已过期的【" + GameDatas.shiCaiDatas[this.xiangQingKuCunShiCai.shiCaiId].shiCaiName + "】x" + CommonDefine.NumberToString(guoQiZongShuLiang / 1000.0f) + "KG", "取  消", "丢  弃", delegate (int index) {
                 // Button 0 is cancel, and cancelling changes nothing.
                 if (index == 0)
                 {

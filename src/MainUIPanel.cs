@@ -105,7 +105,7 @@ public class MainUIPanel : MonoBehaviour
 
     public void RefreshRenQi()
     {
-        renQiText.text = CommonDefine.NumberToString((long)GameDatas.roleJiaMiData.renQi);
+        renQiText.text = CommonDefine.NumberToString(GameDatas.roleJiaMiData.renQi);
     }
 
     public void RefreshDianPuDengJi()

@@ -78,7 +78,7 @@ public class PreChuShiItem : MonoBehaviour
         }
         else
         {
-            float percent = (float)chuShi.jinRiChuCai / (float)zongCiShu;
+            float percent = (float)chuShi.jinRiChuCai / zongCiShu;
             jinRiChuCaiText.text += CommonDefine.NumberToString(percent * 100) + "%";
         }
         keShengXingFlg.SetActive(chuShi.IsShowKeYong());
@@ -173,7 +173,7 @@ public class PreChuShiItem : MonoBehaviour
         chuShi.yiChuCaiCiShu -= addChuCaiCiShu;
         chuShi.RefreshChuShiXingJi();
         GameManager.gameManagerInsta.selectPanel.ShowPanel("消耗" + CommonDefine.NumberToString(shengJiJingYan[1] - shengJiJingYan[0])
-            + "点可分配厨师经验将该名厨师的评级晋升至" + ((byte)(chuShi.GetChuShiXingJi() + 1)) + "星，晋升后该厨师薪资变为" + CommonDefine.NumberToString(nextXinZi)
+            + "点可分配厨师经验将该名厨师的评级晋升至" + (chuShi.GetChuShiXingJi() + 1) + "星，晋升后该厨师薪资变为" + CommonDefine.NumberToString(nextXinZi)
             + "元/天、出菜速度变为" + CommonDefine.NumberToString(nextChuCaiSuDu) + "分钟/份，是否立即晋升该厨师的评级？", "取  消", "确  定", delegate (int index)
         {
             // Here button 0 is "cancel" and 1 is "confirm".

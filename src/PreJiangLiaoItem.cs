@@ -60,7 +60,7 @@ public class PreJiangLiaoItem : MonoBehaviour
             {
                 zhuangTaiText.text = "<color=#985F36>收集中…</color>";
             }
-            jinDuSlider.value = (float)jiangLiaoData.leiJiRenQi / (float)zuiXinRenQiZhi;
+            jinDuSlider.value = (float)jiangLiaoData.leiJiRenQi / zuiXinRenQiZhi;
             jinDuValueText.text = CommonDefine.NumberToString(jiangLiaoData.leiJiRenQi) + "/" + CommonDefine.NumberToString(zuiXinRenQiZhi);
         }
         jiangLiaoNameText.text += jiangLiaoData.jiangLiaoName + "</color>";

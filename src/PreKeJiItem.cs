@@ -35,7 +35,7 @@ public class PreKeJiItem : MonoBehaviour {
 		this.keJiItemId = keJiItemId;
 		// The id picks the type from its remainder by 4 and the band from its quotient; id 5 is
 		// type 1, levels 11 to 20.
-		this.keJiType = (enKeJiType)(byte)(keJiItemId % 4);
+		this.keJiType = (enKeJiType)(keJiItemId % 4);
 		this.minKeJiDengJi = (keJiItemId / 4) * 10 + 1;
 		this.maxKeJiDengJi = this.minKeJiDengJi + 10 - 1;
 

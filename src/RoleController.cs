@@ -1244,8 +1244,7 @@ public class RoleController
         var gaiJinChengGongLv = caiPin.GetGaiJinChengGongLv();
 
 
-        var randomHit = CommonDefine.RandomHit(gaiJinChengGongLv);
-        if (randomHit)
+        if (CommonDefine.RandomHit(gaiJinChengGongLv))
         {
             caiPin.caiPinJiBie++;
             caiPin.lianXuGaiJinShiBaiCiShu = 0;
@@ -1487,8 +1486,7 @@ public class RoleController
     public static double GetDaiKuanShangXian()
     {
         //第一级贷款限额10000
-        double daiKuanShangXian = 10000 * Math.Pow(2, GameDatas.dianPuDengJi - 1) + GetDianPuZhouLiRun() * 0.5;
-        return daiKuanShangXian;
+        return 10000 * Math.Pow(2, GameDatas.dianPuDengJi - 1) + GetDianPuZhouLiRun() * 0.5;
     }
 
     /// <summary>

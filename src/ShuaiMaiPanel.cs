@@ -55,7 +55,7 @@ public class ShuaiMaiPanel : BaseErJiPanel
         }
         taiZiGoList.Clear();
 
-        int num = 0;
+        int total = 0;
         foreach (var item in GameDatas.shuaiMaiDatas)
         {
             // Entries with zero quantity are hidden; DoZhiFu zeroes them after purchase.
@@ -64,10 +64,9 @@ public class ShuaiMaiPanel : BaseErJiPanel
                 PreShuaiMaiItem shuaiMaiItem = Instantiate(preShuaiMaiItemGo, grid.transform).GetComponent<PreShuaiMaiItem>();
                 shuaiMaiItemList.Add(shuaiMaiItem);
                 shuaiMaiItem.SetShuaiMaiData(item);
-                num++;
+                total++;
             }
         }
-        int total = num;
         int columns = grid.constraintCount;
         int rows = (total + columns - 1) / columns;
         float height = rows * grid.cellSize.y;

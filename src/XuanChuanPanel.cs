@@ -101,7 +101,7 @@ public class XuanChuanPanel : BaseErJiPanel
         double xuanChuanFeiYong = xuanChuanData.GetXuanChuanFeiYong(xuanChuanJiBie);
         string str = string.Empty;
 
-        str = "花费" + CommonDefine.NumberToString(xuanChuanFeiYong) + "元进行一次" + CommonDefine.GetEnumDescription(xuanChuanData.xuanChuanType) + "宣传，预计日客流量+" + CommonDefine.NumberToString((long)xuanChuanData.GetXuanChuanXiaoGuo(xuanChuanJiBie, false));
+        str = "花费" + CommonDefine.NumberToString(xuanChuanFeiYong) + "元进行一次" + CommonDefine.GetEnumDescription(xuanChuanData.xuanChuanType) + "宣传，预计日客流量+" + CommonDefine.NumberToString(xuanChuanData.GetXuanChuanXiaoGuo(xuanChuanJiBie, false));
         if (xuanChuanData.xuanChuanType == enXuanChuanType.ShiPinGuangGao)
         {
             str += "(宣传效果受店铺等级影响)";

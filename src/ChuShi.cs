@@ -55,7 +55,7 @@ public class ChuShi {
     /// </summary>
     public void RefreshChuShiXingJi() {
         chuShiXingJi = 0;
-        for (int i = 0; i <= 5; i++) {
+        for (int i = 0; i <= GameDatas.MaxXingJi; i++) {
             if (yiChuCaiCiShu >= GetXingJiChuCaiCiShu(i)) {
                 chuShiXingJi = i;
             } else {
@@ -103,7 +103,7 @@ public class ChuShi {
     public List<int> GetShengJiJingYan() {
         int xingJi = GetChuShiXingJi();
         // Returns null at max level, and callers must check the level first.
-        if (xingJi == 5) {
+        if (xingJi == GameDatas.MaxXingJi) {
             return null;
         }
         int currentJingYan = yiChuCaiCiShu - GetXingJiChuCaiCiShu(xingJi);
@@ -148,7 +148,7 @@ public class ChuShi {
     /// </summary>
     public bool IsShowKeYong() {
         // 判断升级经验
-        if (GetChuShiXingJi() < 5) {
+        if (GetChuShiXingJi() < GameDatas.MaxXingJi) {
             List<int> chuShiJingYan = GetShengJiJingYan();
             // Badge when the experience pool covers what is left to the next star.
             if (GameDatas.roleJiaMiData.keFenPeiChuShiJingYan >= chuShiJingYan[1] - chuShiJingYan[0]) {

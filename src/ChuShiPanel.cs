@@ -121,7 +121,7 @@ public class ChuShiPanel : BaseErJiPanel
 
     public void OnZhaoPinButtonClick(){
         GameManager.gameManagerInsta.soundManager.PlayButtonSound();
-        GameManager.gameManagerInsta.selectPanel.ShowPanel("花费" + CommonDefine.NumberToString(1000d) + "元招聘一名厨师，确认招聘？", "取  消",
+        GameManager.gameManagerInsta.selectPanel.ShowPanel("花费" + CommonDefine.NumberToString(GameDatas.zhaoPinHuaFei) + "元招聘一名厨师，确认招聘？", "取  消",
             "确  定",
             index => {
                 if (index == 0){
@@ -137,8 +137,8 @@ public class ChuShiPanel : BaseErJiPanel
 
                 // Hiring costs a flat 1000; a shortfall offers a loan for just the difference, and
                 // hiring goes ahead only if that loan is granted.
-                if (GameDatas.roleJiaMiData.ziJin < 1000){
-                    GameManager.gameManagerInsta.ShowDaiKuanSelect(1000 - GameDatas.roleJiaMiData.ziJin, isDaiKuan => {
+                if (GameDatas.roleJiaMiData.ziJin < GameDatas.zhaoPinHuaFei){
+                    GameManager.gameManagerInsta.ShowDaiKuanSelect(GameDatas.zhaoPinHuaFei - GameDatas.roleJiaMiData.ziJin, isDaiKuan => {
                         if (isDaiKuan){
                             DoZhaoPin();
                         }
@@ -151,7 +151,7 @@ public class ChuShiPanel : BaseErJiPanel
     }
 
     private void DoZhaoPin(){
-        RoleController.DoZiJinBianHua(-1000);
+        RoleController.DoZiJinBianHua(-GameDatas.zhaoPinHuaFei);
         RoleController.DoGetNewChuShi();
         RefreshPanel(false);
         GameManager.gameManagerInsta.ShowPromptText("招聘成功", false);

@@ -183,7 +183,7 @@ public class DaYangPenl : BaseErJiPanel
             }
             // Daily loan charge is one seventh of the amount times 1.2: a 7000 loan costs 1200 a
             // day.
-            riDaiKuanFeiYong += item.Value / 7 * 1.2f;
+            riDaiKuanFeiYong += item.Value / GameDatas.DaiKuanQiXian * 1.2f;
         }
         feiYongs.Add(riZuJin);
         feiYongs.Add(riWeiFuFeiYong);
@@ -248,7 +248,7 @@ public class DaYangPenl : BaseErJiPanel
 
         GameDatas.riLiRuns.Add(jinRiCunLiRun);
         // Only the latest 30 daily profits are kept; the oldest is dropped first.
-        if (GameDatas.riLiRuns.Count > 30)
+        if (GameDatas.riLiRuns.Count > GameDatas.RiLiRunTianShu)
         {
             GameDatas.riLiRuns.RemoveAt(0);
         }

@@ -69,7 +69,7 @@ public class FuWuYuan {
     private double GetXingJiShuZhiBiLi() {
         int xingJi = GetFuWuYuanXingJi();
         double jindu = xingJi;
-        if (xingJi != 5) {
+        if (xingJi != GameDatas.MaxXingJi) {
             List<int> shengJiJingYans = GetShengJiJingYan();
             // Progress within a star counts fractionally. For example, 2 stars halfway to the next
             // gives 0.9^2.5, about 0.768.
@@ -85,7 +85,7 @@ public class FuWuYuan {
     public void RefreshFuWuYuanXingJi() {
         // Unlike the cook version, the level is not reset first, so it never drops below its
         // previous value.
-        for (int i = 0; i <= 5; i++) {
+        for (int i = 0; i <= GameDatas.MaxXingJi; i++) {
             if (gongZuoCiShu >= GetXingJiGongZuoCiShu(i)) {
                 fuWuYuanXingJi = i;
             } else {
@@ -99,7 +99,7 @@ public class FuWuYuan {
     /// </summary>
     public List<int> GetShengJiJingYan() {
         int xingJi = GetFuWuYuanXingJi();
-        if (xingJi == 5) {
+        if (xingJi == GameDatas.MaxXingJi) {
             return null;
         }
         int currentJingYan = gongZuoCiShu - GetXingJiGongZuoCiShu(xingJi);

@@ -130,15 +130,15 @@ public class FuWuYuanPanel : BaseErJiPanel
     public void OnZhaoPinButtonClick()
     {
         GameManager.gameManagerInsta.soundManager.PlayButtonSound();
-        GameManager.gameManagerInsta.selectPanel.ShowPanel("花费" + CommonDefine.NumberToString(1000d) + "元招聘一名服务员，确认招聘？", "取  消", "确  定", (int index) => {
+        GameManager.gameManagerInsta.selectPanel.ShowPanel("花费" + CommonDefine.NumberToString(GameDatas.zhaoPinHuaFei) + "元招聘一名服务员，确认招聘？", "取  消", "确  定", (int index) => {
             if (index == 0)
             {
                 return;
             }
             // Short funds offer a loan for the gap; declining the loan hires nobody.
-            if (GameDatas.roleJiaMiData.ziJin < 1000)
+            if (GameDatas.roleJiaMiData.ziJin < GameDatas.zhaoPinHuaFei)
             {
-                GameManager.gameManagerInsta.ShowDaiKuanSelect(1000 - GameDatas.roleJiaMiData.ziJin, (bool isDaiKuan) => {
+                GameManager.gameManagerInsta.ShowDaiKuanSelect(GameDatas.zhaoPinHuaFei - GameDatas.roleJiaMiData.ziJin, (bool isDaiKuan) => {
                     if (isDaiKuan)
                     {
                         DoZhaoPin();
@@ -154,7 +154,7 @@ public class FuWuYuanPanel : BaseErJiPanel
 
     void DoZhaoPin()
     {
-        RoleController.DoZiJinBianHua(-1000);
+        RoleController.DoZiJinBianHua(-GameDatas.zhaoPinHuaFei);
         RoleController.DoGetNewFuWuYuan();
         RefreshPanel(false);
         GameManager.gameManagerInsta.ShowPromptText("招聘成功", false);

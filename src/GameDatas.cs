@@ -103,7 +103,7 @@ public class GameDatas
     {
         0,
         4000,
-        WeiXinAddZiJin,
+        30000,
         150000,
         500000,
         1200000
@@ -114,7 +114,7 @@ public class GameDatas
         0,
         1000,
         5000,
-        ChuShiZiJin,
+        20000,
         100000,
         400000
     };
@@ -219,7 +219,7 @@ public class GameDatas
     public static List<int> guoQiShiCaiPeiChangJinE = new List<int>()
     {
         5000,
-        ChuShiZiJin,
+        20000,
         60000,
         150000,
         300000,
@@ -262,7 +262,7 @@ public class GameDatas
     public const int MaxYinPinDengJi = 10;
     public static Dictionary<int, double> yinPinBaoJiGaiLvs = new Dictionary<int, double>()
     {
-        {2, KaiFaZheZiJinJiaBeiGaiLv},
+        {2, 0.1f},
         { 3 ,0.05f},
         { 4 ,0.02f},
         { 10 ,0.01f},
@@ -910,7 +910,7 @@ public class GameDatas
     /// </summary>
     public static void ReadDianPuDengJi()
     {
-        dianPuDengJi = GameDatas.KaiFangGuoDiDianPuDengJi;
+        dianPuDengJi = 1;
         if (!PlayerPrefs.HasKey(saveKeys.dianPuDengJiKey))
             return;
         dianPuDengJi = PlayerPrefs.GetInt(saveKeys.dianPuDengJiKey);

@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
         // normal funds path.
         if (GameDatas.roleJiaMiData.ziJin == -1){
             GameDatas.roleJiaMiData.ziJin = 0;
-            RoleController.DoZiJinBianHua(20000);
+            RoleController.DoZiJinBianHua(GameDatas.ChuShiZiJin);
         }
         mainUIPanel.ShowPanel();
         // DaiZhiFuFeiYong opens the closing panel; any other non-waiting state restarts the game
@@ -199,9 +199,9 @@ public class GameManager : MonoBehaviour
     public void ShowDaiKuanSelect(double daiKuanJinE, DoDaiKuanOver doDaiKuanOver){
         double currentYiDaiKuanJinE = RoleController.GetShengYuDaiKuanBenJin();
         string tip = "资金不足，可向银行贷款" + CommonDefine.NumberToString(daiKuanJinE) + "元完成本次操作，贷款资金分"
-                     + 7 + "天偿还（从明天开始），" +
-                     "每天偿还" + CommonDefine.NumberToString(daiKuanJinE / 7) +
-                     "元本金+" + CommonDefine.NumberToString(daiKuanJinE * 0.2f / 7) +
+                     + GameDatas.DaiKuanQiXian + "天偿还（从明天开始），" +
+                     "每天偿还" + CommonDefine.NumberToString(daiKuanJinE / GameDatas.DaiKuanQiXian) +
+                     "元本金+" + CommonDefine.NumberToString(daiKuanJinE * GameDatas.DaiKuanLiXi / GameDatas.DaiKuanQiXian) +
                      "元利息<可贷款总额与店铺等级和利润相关，当前可贷款总额为" + CommonDefine.NumberToString(RoleController.GetDaiKuanShangXian()) +
                      "元，已贷款" + CommonDefine.NumberToString(currentYiDaiKuanJinE) +
                      "元，特别注意：若贷款后资金仍无法支付每日费用，则店铺宣布倒闭>\r\n是否确认贷款？";

@@ -31,7 +31,7 @@ public class KeJiPanel : BaseErJiPanel
         {
             // Integer division first: 25 entries give 25/10*4 = 8 items. Any remainder under 10
             // adds no item.
-            int keJiItemCount = GameDatas.keJiDatas.Count / 10 * 4;
+            int keJiItemCount = GameDatas.keJiDatas.Count / GameDatas.KeJiItemDengJiCount * 4;
             for (int i = 0; i < keJiItemCount; i++)
             {
                 PreKeJiItem preKeJiItem = Instantiate(this.preKeJiItemGo, this.grid.transform).GetComponent<PreKeJiItem>();

@@ -101,9 +101,9 @@ public class PreCaiGouItem : MonoBehaviour
 
         int zhong = GetCurrentCaiGouShuLiang() + 1;
         // Quantity is capped at 99999 kg.
-        if (zhong > 99999)
+        if (zhong > CommonDefine.MaxShuLiang)
         {
-            zhong = 99999;
+            zhong = CommonDefine.MaxShuLiang;
         }
 
         caiGouShuLiangText.text = zhong.ToString() + "KG";
@@ -119,9 +119,9 @@ public class PreCaiGouItem : MonoBehaviour
         }
 
         int zhong = GetCurrentCaiGouShuLiang() + 10;
-        if (zhong > 99999)
+        if (zhong > CommonDefine.MaxShuLiang)
         {
-            zhong = 99999;
+            zhong = CommonDefine.MaxShuLiang;
         }
 
         caiGouShuLiangText.text = zhong.ToString() + "KG";

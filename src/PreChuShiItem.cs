@@ -58,7 +58,7 @@ public class PreChuShiItem : MonoBehaviour
         xinZiText.text = "人员薪资：" + CommonDefine.NumberToString(chuShi.GetXinZi()) + "元/天";
         // Rating 5 is the cap; XingJiChuCaiCiShus has no next entry to subtract from, so a dash is
         // shown instead.
-        if (chuShi.GetChuShiXingJi() == 5)
+        if (chuShi.GetChuShiXingJi() == GameDatas.MaxXingJi)
         {
             jingYanText.text = "晋升经验：-";
         }
@@ -157,7 +157,7 @@ public class PreChuShiItem : MonoBehaviour
         // Rating 5 is the cap; checked again inside the callback because the rating may change
         // while the dialog is open.
         int curXingJi = chuShi.GetChuShiXingJi();
-        if (curXingJi == 5)
+        if (curXingJi == GameDatas.MaxXingJi)
         {
             GameManager.gameManagerInsta.ShowPromptText("已达最大星级，无法再提升", true);
             return;
@@ -181,7 +181,7 @@ public class PreChuShiItem : MonoBehaviour
             {
                 return;
             }
-            if (chuShi.GetChuShiXingJi() == 5)
+            if (chuShi.GetChuShiXingJi() == GameDatas.MaxXingJi)
             {
                 GameManager.gameManagerInsta.ShowPromptText("已达最大星级，无法再提升", true);
                 return;
@@ -192,7 +192,7 @@ public class PreChuShiItem : MonoBehaviour
             {
                 // Each missing experience point costs 12 in funds, e.g. a 30-point shortfall costs
                 // 360.
-                double ziJinHuaFei = ((double)(needJingYan - GameDatas.roleJiaMiData.keFenPeiChuShiJingYan) * 12);
+                double ziJinHuaFei = ((double)(needJingYan - GameDatas.roleJiaMiData.keFenPeiChuShiJingYan) * GameDatas.ChuShiZiJinShengXing);
                 GameManager.gameManagerInsta.selectPanel.ShowPanel("可分配厨师经验不足，可花费" + CommonDefine.NumberToString(ziJinHuaFei)
                     + "元资金补足经验，是否使用资金晋升该厨师的评级？", "取  消", "晋  升", delegate (int index2)
                 {

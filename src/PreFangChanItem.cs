@@ -38,7 +38,7 @@ public class PreFangChanItem : MonoBehaviour
         {
             riZuJin = 0;
         }
-        fangChanDataText.text = tempColor + "【" + fangChan.GetFangChanName() + "】\r\n挂牌价格" + CommonDefine.NumberToString(fangChan.guaPaiJiaGe / 10000d) + "万\r\n产权面积：" + 50 + "㎡\r\n产权状态：" + CommonDefine.GetEnumDescription(fangChan.fangChanZhuangTai)
+        fangChanDataText.text = tempColor + "【" + fangChan.GetFangChanName() + "】\r\n挂牌价格" + CommonDefine.NumberToString(fangChan.guaPaiJiaGe / 10000d) + "万\r\n产权面积：" + GameDatas.KuoZuMianJi + "㎡\r\n产权状态：" + CommonDefine.GetEnumDescription(fangChan.fangChanZhuangTai)
             + "\r\n日租金：" + CommonDefine.NumberToString(riZuJin) + "元</color>";
         // Leased properties are drawn with the grey material.
         fangChanImage.material = CommonDefine.GetImageMaterial(fangChan.fangChanZhuangTai == enFangChanZhuangTai.ZuYong);

@@ -55,7 +55,7 @@ public class PreFuWuYuanItem : UnityEngine.MonoBehaviour
         dianCanXiaoLvText.text = "点餐速度：" + fuWuYuan.GetDianCanXiaoLv() + "分钟/桌";
         qingJieXiaoLvText.text = "清洁速度：" + fuWuYuan.GetQingJieXiaoLv() + "分钟/桌";
         // Rating 5 is the cap, so no progress is shown.
-        if (fuWuYuan.GetFuWuYuanXingJi() == 5)
+        if (fuWuYuan.GetFuWuYuanXingJi() == GameDatas.MaxXingJi)
         {
             shengXingJinDuText.text = "员工经验：-";
         }

@@ -77,7 +77,7 @@ public class PreGuoDiItem : MonoBehaviour
     {
         this.guoDiData = guoDiData;
         guoDiNameText.text = guoDiData.guoDiName;
-        guoDiDengJiText.text = "Lv" + guoDiData.guoDiDengJi + "/" + 10;
+        guoDiDengJiText.text = "Lv" + guoDiData.guoDiDengJi + "/" + GameDatas.MaxGuoDiDengJi;
         guoDiImage.sprite = Resources.Load("GuoDiImages/" + guoDiData.guoDiImageId, typeof(Sprite)) as Sprite;
         guoDiImage.SetNativeSize();
         // Level 0 broths use the grey material.
@@ -98,14 +98,14 @@ public class PreGuoDiItem : MonoBehaviour
             {
                 return;
             }
-            if (guoDiData.guoDiDengJi >= 10)
+            if (guoDiData.guoDiDengJi >= GameDatas.MaxGuoDiDengJi)
             {
                 GameManager.gameManagerInsta.ShowPromptText("已经达到最大等级", true);
                 return;
             }
             // Broths unlock in id order: the previous broth must be at level 10. Id 0 has no
             // prerequisite.
-            if (guoDiData.guoDiId != 0 && GameDatas.guoDiDatas[guoDiData.guoDiId - 1].guoDiDengJi != 10)
+            if (guoDiData.guoDiId != 0 && GameDatas.guoDiDatas[guoDiData.guoDiId - 1].guoDiDengJi != GameDatas.MaxGuoDiDengJi)
             {
                 GameManager.gameManagerInsta.ShowPromptText("需要前一个锅底评级为满级", true);
                 return;

@@ -64,7 +64,7 @@ public class PreJiangLiaoItem : MonoBehaviour
             jinDuValueText.text = CommonDefine.NumberToString(jiangLiaoData.leiJiRenQi) + "/" + CommonDefine.NumberToString(zuiXinRenQiZhi);
         }
         jiangLiaoNameText.text += jiangLiaoData.jiangLiaoName + "</color>";
-        jiangLiaoDengJiText.text = "Lv" + jiangLiaoData.dengJi + "/" + 5;
+        jiangLiaoDengJiText.text = "Lv" + jiangLiaoData.dengJi + "/" + GameDatas.MaxJiangLiaoDengJi;
         // Collection rate is 2% per level, so level 3 collects 6%.
         jiangLiaoShuXingText.text = "人气收集比例: " + (jiangLiaoData.dengJi * 2) + "%\r\n最低收集人气: " + CommonDefine.NumberToString(jiangLiaoData.GetZuiXinRenQiZhi());
         jiangLiaoImage.sprite = Resources.Load("JiangLiaoImages/1", typeof(Sprite)) as Sprite;
@@ -79,7 +79,7 @@ public class PreJiangLiaoItem : MonoBehaviour
     {
         GameManager.gameManagerInsta.soundManager.PlayButtonSound();
         // Level 5 is the cap.
-        if (jiangLiaoData.dengJi == 5)
+        if (jiangLiaoData.dengJi == GameDatas.MaxJiangLiaoDengJi)
         {
             GameManager.gameManagerInsta.ShowPromptText("【" + jiangLiaoData.jiangLiaoName + "】评级已达最大等级", true);
             return;
@@ -116,7 +116,7 @@ public class PreJiangLiaoItem : MonoBehaviour
             if(jiangLiaoData.dengJi == 1)
             {
                 // A sauce first activated on a Friday goes straight into collection state.
-                if (GameDatas.GetCurrentDateDay().DayOfWeek == System.DayOfWeek.Friday)
+                if (GameDatas.GetCurrentDateDay().DayOfWeek == GameDatas.lingQuJiangLiaoRenQiShiJian)
                 {
                     jiangLiaoData.isLingQuZhuangTai = true;
                 }

@@ -36,8 +36,8 @@ public class PreKeJiItem : MonoBehaviour {
 		// The id picks the type from its remainder by 4 and the band from its quotient; id 5 is
 		// type 1, levels 11 to 20.
 		this.keJiType = (enKeJiType)(keJiItemId % 4);
-		this.minKeJiDengJi = (keJiItemId / 4) * 10 + 1;
-		this.maxKeJiDengJi = this.minKeJiDengJi + 10 - 1;
+		this.minKeJiDengJi = (keJiItemId / 4) * GameDatas.KeJiItemDengJiCount + 1;
+		this.maxKeJiDengJi = this.minKeJiDengJi + GameDatas.KeJiItemDengJiCount - 1;
 
 		this.RefreshKeJiItem ();
 	}

@@ -87,8 +87,8 @@ public class PreShiJianItem : MonoBehaviour {
 	private void DoKaiFaZheZiJin(){
 		// Five thousand doubled for each shop level above 1, plus a fifth of weekly profit; at
 		// level 3 with 10000 profit that is 20000 + 2000 = 22000.
-		double kaiFaZheZiJin = 5000d * Math.Pow (2, GameDatas.dianPuDengJi - 1) + RoleController.GetDianPuZhouLiRun () * 0.2f;
-		string text = "每" + GameDatas.weekStrings [DayOfWeek.Wednesday] + "可领取一次开发者资金，当前可领取" + CommonDefine.NumberToString (kaiFaZheZiJin) + "元（开发者资金额度与店铺等级和利润相关，每次领取时有一定概率获得3倍资金），是否立即领取？\r\n<需要完整观看一段15-30秒的赞助商广告>";
+		double kaiFaZheZiJin = 5000d * Math.Pow (2, GameDatas.dianPuDengJi - 1) + RoleController.GetDianPuZhouLiRun () * GameDatas.kaiFaZheZiJinLiRunBiLi;
+		string text = "每" + GameDatas.weekStrings [GameDatas.KaiFaZheZiJinShiJian] + "可领取一次开发者资金，当前可领取" + CommonDefine.NumberToString (kaiFaZheZiJin) + "元（开发者资金额度与店铺等级和利润相关，每次领取时有一定概率获得3倍资金），是否立即领取？\r\n<需要完整观看一段15-30秒的赞助商广告>";
 		GameManager.gameManagerInsta.selectPanel.ShowPanel (text, "拒  绝", "领  取", delegate(int index) {
 			if (index == 0) {
 				OnShiJianOver();
@@ -109,7 +109,7 @@ public class PreShiJianItem : MonoBehaviour {
 		string bonus = string.Empty;
 
 		// A ten percent roll triples the payout before it is credited and recorded.
-		if (CommonDefine.RandomHit (0.1f)) {
+		if (CommonDefine.RandomHit (GameDatas.KaiFaZheZiJinJiaBeiGaiLv)) {
 			kaiFaZheZiJin *= 3;
 			bonus = "(x3)";
 		}
@@ -146,7 +146,7 @@ public class PreShiJianItem : MonoBehaviour {
 			// A result of 1 is treated as the day still running, so only the rules are shown and
 			// the event stays pending.
 			if (RoleController.DoCheckDaYang () == 1) {
-				string text = "今日名人光临，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率达到90%则可获得永久+" + 2 + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。\r\n\r\n打烊后可在此处查看任务完成情况。";
+				string text = "今日名人光临，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率达到90%则可获得永久+" + GameDatas.MingXingShiJianAddKeLiuLiang + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。\r\n\r\n打烊后可在此处查看任务完成情况。";
 				GameManager.gameManagerInsta.selectPanel.ShowPanel (text, "确  定");
 			} else {
 				int totalGuKeShu = 0;
@@ -157,14 +157,14 @@ public class PreShiJianItem : MonoBehaviour {
 				// All customers must have been served and at least 90% must have eaten; with 40
 				// customers, 36 are needed.
 				if (GameDatas.dianPuJinRiData.jinRiJieDaiGuKeShu == totalGuKeShu && GameDatas.dianPuJinRiData.jinRiYongCanGuKeShu / (float)totalGuKeShu >= 0.9f) {
-					string text = "<color=#93ee79>" + "完成在名人光临日接待完所有顾客且用餐顾客率不低于90%事件，获得永久+" + 2 + "基础客流量/日且未来3天店铺客流量+20%。</color>";
+					string text = "<color=#93ee79>" + "完成在名人光临日接待完所有顾客且用餐顾客率不低于90%事件，获得永久+" + GameDatas.MingXingShiJianAddKeLiuLiang + "基础客流量/日且未来3天店铺客流量+20%。</color>";
 					GameManager.gameManagerInsta.selectPanel.ShowPanel (text, "领取奖励", delegate(int index) {
 						if (GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey (this.shiJianType)) {
 							// This reward adds up when the event recurs, unlike the threshold
 							// rewards.
-							GameDatas.suiJiShiJianAddKeLiuLiangs [this.shiJianType] += 2;
+							GameDatas.suiJiShiJianAddKeLiuLiangs [this.shiJianType] += GameDatas.MingXingShiJianAddKeLiuLiang;
 						} else {
-							GameDatas.suiJiShiJianAddKeLiuLiangs.Add (this.shiJianType, 2);
+							GameDatas.suiJiShiJianAddKeLiuLiangs.Add (this.shiJianType, GameDatas.MingXingShiJianAddKeLiuLiang);
 						}
 						GameDatas.SaveSuiJiShiJianAddKeLiuLiang ();
 
@@ -191,7 +191,7 @@ public class PreShiJianItem : MonoBehaviour {
 				}
 			}
 		} else {
-			string text = "今日名人光临，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率达到90%则可获得永久+" + 2 + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。\r\n\r\n打烊后可在此处查看任务完成情况。";
+			string text = "今日名人光临，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率达到90%则可获得永久+" + GameDatas.MingXingShiJianAddKeLiuLiang + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。\r\n\r\n打烊后可在此处查看任务完成情况。";
 			GameManager.gameManagerInsta.selectPanel.ShowPanel (text, "确  定");
 		}
 	}

@@ -125,14 +125,14 @@ public class PreYinPinItem : MonoBehaviour {
 			// Index 4 is treated as jumping to max level, which assumes the fourth bonus entry is
 			// the max-level one.
 			if(randomIndex == 4){
-				upDengJi = 10 - yinPinData.yinPinDengJi;
+				upDengJi = MaxDengJi - yinPinData.yinPinDengJi;
 				promptString += "\r\n\r\n人品大爆发了，【" + yinPinData.yinPinName + "】的评级直接提升满级";
 			}else{
 				// Slot i raises i+1 levels, cut to what is left below max; at level 8 a
 				// three-level roll gives 2.
 				upDengJi = randomIndex + 1;
-				if(upDengJi > 10 - yinPinData.yinPinDengJi){
-					upDengJi = 10 - yinPinData.yinPinDengJi;
+				if(upDengJi > MaxDengJi - yinPinData.yinPinDengJi){
+					upDengJi = MaxDengJi - yinPinData.yinPinDengJi;
 				}
 				if(randomIndex != 0 && upDengJi > 1){
 					promptString += "\r\n\r\n运气还不错，【" + yinPinData.yinPinName + "】的评级直接提升" + upDengJi + "级";

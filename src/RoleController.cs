@@ -248,7 +248,7 @@ public class RoleController
         var jiaRiInfo = IsFaDingJieJiaRi();
         if(jiaRiInfo != string.Empty)
         {
-            rv = 1.6f;
+            rv = GameDatas.ZhouMoGuKeBeiLv;
         }
         return rv;
     }
@@ -267,20 +267,19 @@ public class RoleController
                 GameManager.gameManagerInsta.mainUIPanel.RefreshGameTimeText();
                 DoShuaiMai();
                 DoNewGuKe();
-                var tmpMinutes = 5;
                 // This closes the shop instead of stepping past midnight, so the business clock
                 // never rolls into the next day on its own.
-                if (GameDatas.GetCurrentDateTime().Day != GameDatas.GetCurrentDateTime().AddMinutes(tmpMinutes).Day)
+                if (GameDatas.GetCurrentDateTime().Day != GameDatas.GetCurrentDateTime().AddMinutes(GameDatas.XianShiMiao_YouXiFen).Day)
                 {
                     GameManager.gameManagerInsta.yingYePanel.DoDaYang();
                 }
                 else
                 {
-                    GameDatas.currentDateTime = GameDatas.GetCurrentDateTime().AddMinutes(tmpMinutes);
+                    GameDatas.currentDateTime = GameDatas.GetCurrentDateTime().AddMinutes(GameDatas.XianShiMiao_YouXiFen);
                     GameDatas.SaveGameDateTime();
                 }
             }
-            GameDatas.currentDateTime_YuanGong = GameDatas.currentDateTime_YuanGong.AddMinutes(5);
+            GameDatas.currentDateTime_YuanGong = GameDatas.currentDateTime_YuanGong.AddMinutes(GameDatas.XianShiMiao_YouXiFen);
             GameDatas.SaveGameDateTime_YuanGong();
             // Queue timeouts are checked every tick, even while the shop is closed, against the
             // staff clock.
@@ -452,10 +451,10 @@ public class RoleController
     /// </summary>
     public static void DoGetWeiXinZiJin()
     {
-        GameDatas.dianPuYingYeJiLuData.liBaoZiJinShouRu += 30000;
+        GameDatas.dianPuYingYeJiLuData.liBaoZiJinShouRu += GameDatas.WeiXinAddZiJin;
         GameDatas.SaveDianPuYingYeJiLu();
-        DoZiJinBianHua(30000);
-        GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.WeiXinZiJin, 2);
+        DoZiJinBianHua(GameDatas.WeiXinAddZiJin);
+        GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.WeiXinZiJin, GameDatas.WeiXinAddKeLiuLiang);
         GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
         GameManager.gameManagerInsta.mainUIPanel.RefreshWeiXinZiJinButton();
         // Before opening, the day's arrival plan is rebuilt so that the new traffic bonus takes
@@ -504,7 +503,7 @@ public class RoleController
     {
         // The base wait limit is 30 minutes. The ad boost scales it by 1.3 with the fraction
         // dropped, and the store buff replaces it with 999.
-        int paiDuiShiJianShangXian = 30;
+        int paiDuiShiJianShangXian = GameDatas.BasePaiDuiShiJianShangXian;
         foreach (var item in GameDatas.caiPinDatas)
         {
             if (item.Value.isJieSuo && item.Value.zengYiType == enZengYiType.PaiDuiShiJianShangXian)
@@ -539,7 +538,7 @@ public class RoleController
         }
         // This adds one queue place for every 3 tables above 6, using integer division: 9 or 10
         // tables give +1.
-        paiDuiRenShuShangXian += (GameDatas.zhuoZis.Count -6)/3;
+        paiDuiRenShuShangXian += (GameDatas.zhuoZis.Count - GameDatas.InitZhuoZiShuLiang) / GameDatas.KuoJianZhuoZiPaiDuiRenShuShangXian;
         // The same ad boost that raises the wait limit also multiplies the queue size by 1.3.
         if (GameDatas.adZengYis.ContainsKey(enAdZengYi.AddPaiDuiShiJianShangXian))
         {
@@ -793,10 +792,10 @@ public class RoleController
     /// <returns></returns>
     public static double GetYongCanShiJian(int dianCanShuLiang)
     {
-        double yongCanShiJian = 30 + (dianCanShuLiang - 6) * CommonDefine.RandomInt(5, 10);
-        if (yongCanShiJian < 30)
+        double yongCanShiJian = GameDatas.YongCanJiChuYongShi + (dianCanShuLiang - 6) * CommonDefine.RandomInt(5, 10);
+        if (yongCanShiJian < GameDatas.YongCanJiChuYongShi)
         {
-            yongCanShiJian = 30;
+            yongCanShiJian = GameDatas.YongCanJiChuYongShi;
         }
         yongCanShiJian *= 100f / GetYongCanXiaoLv();
         // On the day of the celebrity visit, meal time doubles.
@@ -869,19 +868,19 @@ public class RoleController
     /// <returns></returns>
     public static double GetZiDongJieZhangShiJian(int zhuoZiShuLiang, int zhuoZiId)
     {
-        if(zhuoZiId < 12)
+        if(zhuoZiId < GameDatas.GuDingZiDongJieZhangTimeZhuoZi)
         {
-            return 30;
+            return GameDatas.ZiDongJieZhangTime;
         }
-        var xiuZhengShu = zhuoZiShuLiang - 6;
+        var xiuZhengShu = zhuoZiShuLiang - GameDatas.InitZhuoZiShuLiang;
         if (xiuZhengShu == 0)
         {
-            return 30;
+            return GameDatas.ZiDongJieZhangTime;
         }
-        var rv = 30d * Math.Pow(0.99f, xiuZhengShu);
-        if (rv < 1)
+        var rv = GameDatas.ZiDongJieZhangTime * Math.Pow(0.99f, xiuZhengShu);
+        if (rv < GameDatas.MinZiDongJieZhangTime)
         {
-            rv = 1;
+            rv = GameDatas.MinZiDongJieZhangTime;
         }
         return rv;
     }
@@ -1060,7 +1059,7 @@ public class RoleController
         {
             if (item.Value.fangChanZhuangTai != enFangChanZhuangTai.NULL)
             {
-                mianJi += 50;
+                mianJi += GameDatas.KuoZuMianJi;
             }
         }
         return mianJi;
@@ -1069,16 +1068,14 @@ public class RoleController
     public static int GetAddZhuoZiNeedZiJin()
     {
         // Table cost is indexed by the number of tables added beyond the first 6.
-        int tmpCount = GameDatas.zhuoZis.Count - 6;
-        return GameDatas.kuoJianZhuoZiHuaFei[tmpCount];
+        return GameDatas.kuoJianZhuoZiHuaFei[GameDatas.zhuoZis.Count - GameDatas.InitZhuoZiShuLiang];
     }
 
     public static double GetZhuangXiuNeedZiJin()
     {
-        var tmpCurMianJi = GetDianPuMianJi();
         // The next property to fit out is the index right after those already counted. MaxValue
         // means none are left.
-        var idx = tmpCurMianJi / 50;
+        var idx = GetDianPuMianJi() / GameDatas.KuoZuMianJi;
         if (idx >= GameDatas.fangChanDatas.Count)
         {
             return double.MaxValue;
@@ -1105,12 +1102,12 @@ public class RoleController
     /// </summary>
     public static double GetRiWeiFuFeiYong(int zhuoZiShuLiang)
     {
-        zhuoZiShuLiang -= 6;
+        zhuoZiShuLiang -= GameDatas.InitZhuoZiShuLiang;
         var rv = 0.0;
         for (; zhuoZiShuLiang > 0; zhuoZiShuLiang--)
         {
             double tmpAddZhuoZiCost = GameDatas.kuoJianZhuoZiHuaFei[zhuoZiShuLiang - 1];
-            rv += 10 + tmpAddZhuoZiCost * 0.004f;
+            rv += 10 + tmpAddZhuoZiCost * GameDatas.WeiFuFeiYongBiLi;
         }
         return rv;
     }
@@ -1254,13 +1251,13 @@ public class RoleController
             // A success below 10% chance grants a one-time permanent +5 traffic.
             if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.DiGaiLvGaiLiangChengGong) && gaiJinChengGongLv < 0.1)
             {
-                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.DiGaiLvGaiLiangChengGong, 5);
+                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.DiGaiLvGaiLiangChengGong, GameDatas.CaiPinShiJianAddKeLiuLiang);
                 GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
                 if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe)
                 {
                     InitNewDayGuKe();
                 }
-                GameManager.gameManagerInsta.selectPanel.ShowPanel("我去，你这运气也太好了吧，这么低的概率都成功了，腻害腻害！\r\n\r\n特殊事件：程序员觉得运气好的人都是经常扶老奶奶过马路的好孩子，因此奖励你永久+" + 5 + "基础客流量/日。", "确  定", delegate (int index)
+                GameManager.gameManagerInsta.selectPanel.ShowPanel("我去，你这运气也太好了吧，这么低的概率都成功了，腻害腻害！\r\n\r\n特殊事件：程序员觉得运气好的人都是经常扶老奶奶过马路的好孩子，因此奖励你永久+" + GameDatas.CaiPinShiJianAddKeLiuLiang + "基础客流量/日。", "确  定", delegate (int index)
                 {
                     CheckMingRenGuangLinSelect(caiPin);
                 });
@@ -1278,23 +1275,23 @@ public class RoleController
             // traffic. Only one of the two can trigger per failure.
             if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.GaoGaiLvGaiLiangShiBai) && gaiJinChengGongLv > 0.9)
             {
-                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.GaoGaiLvGaiLiangShiBai, 5);
+                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.GaoGaiLvGaiLiangShiBai, GameDatas.CaiPinShiJianAddKeLiuLiang);
                 GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
                 if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe)
                 {
                     InitNewDayGuKe();
                 }
-                GameManager.gameManagerInsta.selectPanel.ShowPanel("同学，你这运气也太霉了点吧，这么高的概率都失败了…\r\n\r\n特殊事件：程序员觉得你肯定在暗暗骂他，因此补偿你永久+" + 5 + "基础客流量/日，希望你不要骂程序员了，概率是个玄学…", "确  定");
+                GameManager.gameManagerInsta.selectPanel.ShowPanel("同学，你这运气也太霉了点吧，这么高的概率都失败了…\r\n\r\n特殊事件：程序员觉得你肯定在暗暗骂他，因此补偿你永久+" + GameDatas.CaiPinShiJianAddKeLiuLiang + "基础客流量/日，希望你不要骂程序员了，概率是个玄学…", "确  定");
             }
             else if (!GameDatas.suiJiShiJianAddKeLiuLiangs.ContainsKey(enSuiJiShiJianType.LianXuGaiLiangShiBai) && caiPin.lianXuGaiJinShiBaiCiShu >= 5)
             {
-                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.LianXuGaiLiangShiBai, 5);
+                GameDatas.suiJiShiJianAddKeLiuLiangs.Add(enSuiJiShiJianType.LianXuGaiLiangShiBai, GameDatas.CaiPinShiJianAddKeLiuLiang);
                 GameDatas.SaveSuiJiShiJianAddKeLiuLiang();
                 if (GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe)
                 {
                     InitNewDayGuKe();
                 }
-                GameManager.gameManagerInsta.selectPanel.ShowPanel("同学，你真有毅力，这个菜品你都连续改良失败" + caiPin.lianXuGaiJinShiBaiCiShu + "次了！\r\n\r\n特殊事件：程序员深感内疚，觉得给你幼小的心灵造成了伤害，因此补偿你永久+" + 5 + "基础客流量/日。", "确  定");
+                GameManager.gameManagerInsta.selectPanel.ShowPanel("同学，你真有毅力，这个菜品你都连续改良失败" + caiPin.lianXuGaiJinShiBaiCiShu + "次了！\r\n\r\n特殊事件：程序员深感内疚，觉得给你幼小的心灵造成了伤害，因此补偿你永久+" + GameDatas.CaiPinShiJianAddKeLiuLiang + "基础客流量/日。", "确  定");
             }
         }
         GameManager.gameManagerInsta.RefreshKeYongFlg();
@@ -1314,7 +1311,7 @@ public class RoleController
             {
                 var mingXingName = GameDatas.mingXingNames[CommonDefine.RandomInt(0, GameDatas.mingXingNames.Count - 1)];
                 var guangLinShiJian = GameDatas.huoGuoDianStatus == enHuoGuoDianStatus.DaiYingYe ? "【今天】" : "【明天】";
-                var showText = "大明星【" + mingXingName + "】听说你们火锅店开了新菜品【"+ caiPin.GetJiBieName() +"】，特意让助理打电话来预定一个"+ guangLinShiJian + "的位置，是否接受预定？\r\n\r\n特殊事件：名人光临当天，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率不低于90%则可获得永久+" + 2 + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。";
+                var showText = "大明星【" + mingXingName + "】听说你们火锅店开了新菜品【"+ caiPin.GetJiBieName() +"】，特意让助理打电话来预定一个"+ guangLinShiJian + "的位置，是否接受预定？\r\n\r\n特殊事件：名人光临当天，所有顾客用餐时间加倍，若店铺接待完所有顾客且用餐顾客率不低于90%则可获得永久+" + GameDatas.MingXingShiJianAddKeLiuLiang + "基础客流量/日的奖励且未来3天店铺客流量+20%，基础客流量奖励可重复累积获得。";
                 GameManager.gameManagerInsta.selectPanel.ShowPanel(showText, "拒  绝", "接  受", (index) =>
                 {
                     if (index == 0)
@@ -1423,7 +1420,7 @@ public class RoleController
         {
             // This is the same index that GetZhuangXiuNeedZiJin priced, which is the next property
             // after those counted.
-            var zhuangXiuIdx = GetDianPuMianJi() / 50;
+            var zhuangXiuIdx = GetDianPuMianJi() / GameDatas.KuoZuMianJi;
             GameDatas.fangChanDatas[zhuangXiuIdx].fangChanZhuangTai = enFangChanZhuangTai.ZuYong;
             GameDatas.SaveFangChanDatas();
         }
@@ -1498,12 +1495,12 @@ public class RoleController
         double rv = 0;
         foreach (var item in GameDatas.daiKuanDatas)
         {
-            int shengYuTianShu = 7;
+            int shengYuTianShu = GameDatas.DaiKuanQiXian;
             if(GameDatas.GetCurrentDateDay() >= item.Key)
             {
                 shengYuTianShu -= (GameDatas.GetCurrentDateDay() - item.Key).Days;
             }
-            rv += item.Value / 7 * shengYuTianShu;
+            rv += item.Value / GameDatas.DaiKuanQiXian * shengYuTianShu;
         }
         return rv;
     }
@@ -1515,7 +1512,7 @@ public class RoleController
         {
             // A loan is removed once 7 days have passed since it was taken, which matches the
             // 7-day repayment above.
-            if((GameDatas.GetCurrentDateDay() - item.Key).Days >= 7)
+            if((GameDatas.GetCurrentDateDay() - item.Key).Days >= GameDatas.DaiKuanQiXian)
             {
                 delItemList.Add(item.Key);
             }
@@ -1625,7 +1622,7 @@ public class RoleController
             foreach (var item in GameDatas.guoDiDatas)
             {
                 // A soup base counts as maxed at level 10.
-                if (item.Value.guoDiDengJi == 10)
+                if (item.Value.guoDiDengJi == GameDatas.MaxGuoDiDengJi)
                 {
                     manJiGuoDiShuLiang++;
                 }
@@ -1683,7 +1680,7 @@ public class RoleController
     /// </summary>
     private static void DoJiangLiaoCheck()
     {
-        if (GameDatas.GetCurrentDateDay().DayOfWeek == DayOfWeek.Friday)
+        if (GameDatas.GetCurrentDateDay().DayOfWeek == GameDatas.lingQuJiangLiaoRenQiShiJian)
         {
             foreach (var item in GameDatas.jiangLiaoDatas)
             {
@@ -1863,7 +1860,7 @@ public class RoleController
         // The Wednesday event is added only below max level, and after any level-up above.
         if (GameDatas.dianPuDengJi != GameDatas.dianPuDengJiDatas.Count)
         {
-            if (GameDatas.GetCurrentDateDay().DayOfWeek == DayOfWeek.Wednesday)
+            if (GameDatas.GetCurrentDateDay().DayOfWeek == GameDatas.KaiFaZheZiJinShiJian)
             {
                 GameDatas.suiJiShiJianList.Add(enSuiJiShiJianType.KaiFaZheZiJin);
                 GameDatas.SaveSuiJiShiJian();

@@ -12,7 +12,7 @@ public class ZhuoZiZhuangTaiTimer
     public ZhuoZiZhuangTaiTimer(double startTime, double sumTime, DoZhuoZiStatusOver doZhuoZiStatusOver)
     {
         this.startTime = startTime;
-        this.sumTime = sumTime / 5;
+        this.sumTime = sumTime / GameDatas.XianShiMiao_YouXiFen;
         this.doZhuoZiStatusOver = doZhuoZiStatusOver;
     }
 }

@@ -38,7 +38,7 @@ public class GuDingZiChanPanel : BaseErJiPanel
 
         foreach (var item in GameDatas.fangChanDatas)
         {
-            // Properties in the WeiGuaPai state are left out of the list.
+            // Properties in the NULL state (not rented) are left out of the list.
             if (item.Value.fangChanZhuangTai == enFangChanZhuangTai.NULL)
             {
                 continue;
